@@ -1,0 +1,243 @@
+using UnityEngine;
+using PolyShared;
+using DG.Tweening;
+
+public class AIInputWrapper : ISnowBallInput
+{
+    public GameObject Food;
+    public GameObject Enemy;
+    public GameObject Wall;
+
+    Vector3 point;
+    private float time = 0;
+    public Vector3 Direction
+    {
+        get { return base.Direction; }
+        set { base.Direction = value; }
+    }
+
+    private int layerMask;
+
+    private AIControllerRandomWalk ai;
+
+    private BallHolderController character;
+
+    public enum AiType
+    {
+        Random, 
+        Stay,
+        RandomWalk,
+        AttackPlayer
+    }
+    private void Start() {
+        character = GetComponent<BallHolderController>();
+        layerMask = LayerMask.GetMask("FieldCollider");
+        ChangeAI();
+    }
+    public void ChangeAI(AiType type = AiType.Random)
+    {
+        if (type == AiType.Random)
+            type = (AiType)Random.Range(2, 4);
+            
+        if (type == AiType.RandomWalk)
+            ai = new AIControllerRandomWalk();
+        else if (type == AiType.AttackPlayer)
+            ai = new AIControllerAttackPlayer();
+        else if (type == AiType.Stay)
+            ai = new AIControllerStay();
+        
+        ai.Init(this, character, layerMask);
+    }
+float speed = 2.5f;
+Vector3 _forward = Vector3.forward;
+    void FixedUpdate()
+    {
+       if(GameObject.Find("UI").transform.Find("IngameUI").gameObject.activeSelf)
+    {
+        // Targets are refreshed only when empty. Fleeing a rival comes first, then avoiding walls,
+        // then chasing food.
+        if (Enemy==null)
+        {
+           OnGetEnemy();
+        }
+        // A weaker rival stored in Food by OnGetEnemy is kept here, because the search only runs
+        // while Food is null.
+        if (Food==null)
+        {
+            OnGetFood();
+        }
+        if (Wall==null)
+        {
+            GetOnWall();
+        }
+        if (Enemy!=null)
+        {  
+            if(Wall!=null)
+            {
+                point = point + (transform.position - Wall.transform.position);
+                gameObject.transform.LookAt(point);
+                transform.position = Vector3.MoveTowards(transform.position, point, 2*Time.deltaTime);
+                transform.GetChild(2).transform.GetChild(0).gameObject.GetComponent<Animator>().SetBool("Move",true); 
+            }
+            else
+            {
+                point =transform.position + ( transform.position - Enemy.transform.position );
+                gameObject.transform.LookAt(point);
+                transform.position = Vector3.MoveTowards(transform.position, point, 2*Time.deltaTime);
+                transform.GetChild(2).transform.GetChild(0).gameObject.GetComponent<Animator>().SetBool("Move",true); 
+            }
+            // Rivals over 8 units away are dropped and searched for again next step.
+            if(Vector3.Distance(transform.position, Enemy.transform.position) > 8)
+            {
+                Enemy  = null;
+            }
+            // The last heading is stored so that with no target the character keeps drifting that
+            // way.
+            _forward = point - transform.position;
+        }
+        else if(Wall!=null){
+            point = transform.position + ( transform.position - Wall.transform.position );
+            gameObject.transform.LookAt(point);
+            transform.position = Vector3.MoveTowards(transform.position, point, speed*Time.deltaTime);
+            transform.GetChild(2).transform.GetChild(0).gameObject.GetComponent<Animator>().SetBool("Move",true); 
+            if(Vector3.Distance(transform.position, Wall.transform.position) > 8)
+            {
+                Wall  = null;
+            }
+            _forward = point - transform.position;
+        }
+        else if (Food!=null)
+        {
+            point = Food.transform.position;
+            gameObject.transform.LookAt(point);
+            transform.position = Vector3.MoveTowards(transform.position, point, speed*Time.deltaTime);
+            transform.GetChild(2).transform.GetChild(0).gameObject.GetComponent<Animator>().SetBool("Move",true); 
+            if(Vector3.Distance(transform.position, Food.transform.position) > 5f)
+            {
+                Food  = null;
+            }
+            else if(Vector3.Distance(transform.position, Food.transform.position) < (transform.position.y + 1) && Food.GetComponent<AddRightUseG>())
+            {
+                gameObject.GetComponent<BallHolderController>().GameScore += Food.GetComponent<AddRightUseG>().lvl;
+                // ExpLevel is indexed by Level-1, so Level must be at least 1. Leftover score
+                // carries over and at most one level is gained per pickup: score 12 against a
+                // threshold of 10 leaves 2 and adds one level. Leveling stops at 15.
+                if (gameObject.GetComponent<BallHolderController>().GameScore >= BallHolderController.ExpLevel[gameObject.GetComponent<BallHolderController>().Level-1]&&gameObject.GetComponent<BallHolderController>().Level<15) {
+                    gameObject.GetComponent<BallHolderController>().GameScore = gameObject.GetComponent<BallHolderController>().GameScore - BallHolderController.ExpLevel[gameObject.GetComponent<BallHolderController>().Level-1];
+                    gameObject.GetComponent<BallHolderController>().Level++;
+                    gameObject.transform.DOScale(gameObject.transform.localScale.x + 0.3f, 0.3f).SetEase(Ease.OutBack).OnComplete(()=>{gameObject.transform.position += new Vector3(0,0.01f,0);});
+                }
+                // Every pickup eaten sets the material at index 8, so that list needs at least
+                // nine entries.
+                gameObject.transform.GetChild(2).transform.GetChild(0).GetChild(1).GetChild(1).GetComponent<Renderer>().sharedMaterial = gameObject.transform.GetChild(2).transform.GetChild(0).GetChild(1).GetChild(1).GetComponent<ExampleSwapMaterials>().materials[8];
+                Destroy(Food.gameObject);
+                Food = null;
+            }
+            _forward = point - transform.position;
+        }
+        // Drifts along the last heading until a new target is found.
+        if (Food==null&&Enemy==null&&Wall==null)
+        {
+            transform.position = Vector3.MoveTowards(transform.position, transform.position + _forward, speed*Time.deltaTime); 
+            transform.GetChild(2).transform.GetChild(0).gameObject.GetComponent<Animator>().SetBool("Move",true); 
+        }
+        // LookAt can tilt toward points at another height; only the yaw is kept so the character
+        // stays upright.
+        transform.localEulerAngles = new Vector3(0,(transform.localEulerAngles.y),0);
+    }
+    }
+    /// <summary>
+    /// Searches radii 1 to 3 and takes the first prop whose level does not exceed its own. Every
+    /// prop it meets stops being a trigger, even one it skips.
+    /// </summary>
+    void OnGetFood()
+    {
+        int rg = 1;
+        Food = null;
+        while (rg<4)
+        {
+            Collider[] _cs = Physics.OverlapSphere(transform.position, rg);
+            if (_cs.Length > 0)
+            {
+                for (int i = 0; i < _cs.Length; i++)
+                {
+                    if(_cs[i].tag.Equals("Prop"))
+                    {
+                        if(_cs[i].gameObject.GetComponent<Collider>().isTrigger)
+                        {
+                            _cs[i].gameObject.GetComponent<Collider>().isTrigger = false;
+                        }
+                        if(_cs[i].gameObject.GetComponent<AddRightUseG>().lvl <= gameObject.GetComponent<BallHolderController>().Level && Food==null)
+                        {
+                         Food = _cs[i].gameObject;
+                         return;
+                        }
+                    }
+                }
+            }
+            if (Food==null)
+            {
+                rg++;
+            }
+        }
+    }
+    void GetOnWall()
+    {
+        int rg = 1;
+        Wall = null;
+        while (rg<5)
+        {
+            Collider[] _cs = Physics.OverlapSphere(transform.position, rg);
+            if (_cs.Length > 0)
+            {
+                for (int i = 0; i < _cs.Length; i++)
+                {
+                    if(_cs[i].tag.Equals("Qiang"))
+                    {
+                        Wall = (_cs[i].gameObject);
+                        return; 
+                    }
+                }
+            }
+            if (Wall==null)
+            {
+                rg++;
+            }
+        }
+    }
+    /// <summary>
+    /// Searches radii 1 to 4. A stronger rival ends the search as the one to flee. A weaker rival
+    /// that is not saved becomes the chase target and the search goes on. Equal levels are ignored.
+    /// </summary>
+    void OnGetEnemy()
+    {
+        int rg = 1;
+        Enemy = null;
+        while (rg<5)
+        {
+            Collider[] _cs = Physics.OverlapSphere(transform.position, rg);
+            if (_cs.Length > 0)
+            {
+                for (int i = 0; i < _cs.Length; i++)
+                {
+                    if(_cs[i].tag.Equals("Player"))
+                    {
+                       if(_cs[i].gameObject.GetComponent<BallHolderController>().Level < gameObject.GetComponent<BallHolderController>().Level && !_cs[i].gameObject.GetComponent<BallHolderController>().save)
+                       {
+                            Food = _cs[i].gameObject;
+                       }
+                       else if(_cs[i].gameObject.GetComponent<BallHolderController>().Level > gameObject.GetComponent<BallHolderController>().Level)
+                       {
+                           Enemy = _cs[i].gameObject;
+                           return; 
+                       } 
+                    }
+                }
+            }
+            if (Enemy==null)
+            {
+                rg++;
+            }
+        }
+    }
+}
