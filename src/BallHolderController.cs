@@ -134,7 +134,7 @@ public class BallHolderController : MonoBehaviour
 
         OnKillPlayer += enemyKillCount =>
         {
-            if (ClickObject.type == ClickObject.TypeCharacter.Player)
+            if (ClickObject.type != ClickObject.GameType.Infinite)
             {
                 killCount = killCount + 1;
                 enemyKillCount = enemyKillCount + 1;
@@ -232,7 +232,7 @@ public class BallHolderController : MonoBehaviour
                 // The loser drops back to level 1 with no score.
                 Level = 1;
                 GameScore = 0;
-                if (ClickObject.type == ClickObject.TypeCharacter.Player)
+                if (ClickObject.type != ClickObject.GameType.Infinite)
                 {
                     lastBlowPlayer = collision.gameObject.GetComponent<BallHolderController>();
 

@@ -1,5 +1,4 @@
 using HyperCasual;
-using HyperCasual.FieldSystem;
 using UniRx;
 using UnityEngine;
 

@@ -1079,7 +1079,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                         // 2-21 that is SkinIndex-2.
                         PlayerPrefs.SetInt("VideoUnClock", BuySkinIndex - 2);
                     }
-                    else if (BuySkinIndex >= 24)
+                    else if (BuySkinIndex >= 22)
                     {
                         PlayerPrefs.SetInt("VideoUnClock", BuySkinIndex);
                     }
@@ -1221,6 +1221,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 Model OnClickModel = Instantiate(OnClickApplyModel);
                 ClotherCompare(showModel[i], OnClickModel.transform.GetChild(0).gameObject);
                 SkinManager.Instance.TryChangeUseSkin(OnClickModel);
+                ClickObject.TryUseIng = true;
                 gameObject.transform.parent.Find("AllShowUI").gameObject.SetActive(true);
                 ClickObject.type = ClickObject.GameType.Classcial;
                 PlayerPrefs.SetInt("CompleteSumClass", PlayerPrefs.GetInt("CompleteSumClass") + 1);

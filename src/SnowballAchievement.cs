@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using UniRx;
 using HyperCasual;
-using HyperCasual.Ad;
 using HyperCasual.User;
 using HyperCasual.User.AchievementSystem;
 

@@ -1,0 +1,8 @@
+namespace HyperCasual
+{
+    public interface IInitializable
+    {
+        bool IsInitialized { get; }
+        void Init();
+    }
+}

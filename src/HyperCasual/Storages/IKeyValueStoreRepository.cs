@@ -1,0 +1,7 @@
+namespace HyperCasual.Storages
+{
+    public interface IKeyValueStoreRepository
+    {
+        KeyValueStore Get(string key);
+    }
+}

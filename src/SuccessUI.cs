@@ -1,0 +1,17 @@
+using UniRx;
+using UnityEngine;
+
+/// <summary>
+/// The panel of a won Infinite round; InGameUI opens it and the result closes it.
+/// </summary>
+public class SuccessUI : MonoBehaviour
+{
+    /// <summary>True from a won round until the next round starts.</summary>
+    public static bool SuccessOpem;
+
+    void Start()
+    {
+        StateManager.Result.OnStart.Subscribe(_ => gameObject.SetActive(false));
+        gameObject.SetActive(false);
+    }
+}

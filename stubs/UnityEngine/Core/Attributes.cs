@@ -1,0 +1,23 @@
+// Stand-ins for the UnityEngine attributes the scripts carry (Unity is not available here). Only
+// SerializeField and RequireComponent have an effect (serialization/Instantiate, AddComponent).
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    public sealed class HideInInspector : Attribute { }
+    public abstract class PropertyAttribute : Attribute { }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
+    public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
+    public sealed class DisallowMultipleComponent : Attribute { }
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
+}

@@ -1,0 +1,96 @@
+// Stand-in for UnityEngine.EventSystems (pointer handlers, event data, EventSystem) plus PointerInput,
+// the host's finger on UI: handlers on the object, else on its nearest parent that has one; event positions
+// are the finger's screen point (Input.mousePosition) now and at the press.
+using System;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public Vector2 pressPosition { get; set; }
+    }
+
+    public abstract class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        protected void OnEnable() => current = this;
+
+        protected void OnDisable()
+        {
+            if (current == this) current = null;
+        }
+    }
+
+    public static class PointerInput
+    {
+        private static GameObject pressed, entered;
+        private static Vector2 pressPosition;
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Hook() => EngineLoop.SceneReset += () => pressed = entered = null;
+
+        public static void Press(GameObject go)
+        {
+            pressed = go;
+            pressPosition = Pointer();
+            Send<IPointerDownHandler>(go, (h, e) => h.OnPointerDown(e));
+        }
+
+        public static void Enter(GameObject go)
+        {
+            if (go == entered) return;
+            if (entered != null) Send<IPointerExitHandler>(entered, (h, e) => h.OnPointerExit(e));
+            entered = go;
+            Send<IPointerEnterHandler>(go, (h, e) => h.OnPointerEnter(e));
+        }
+
+        public static void Release(GameObject go)
+        {
+            var wasPressed = pressed;
+            pressed = null;
+            Send<IPointerUpHandler>(wasPressed != null ? wasPressed : go, (h, e) => h.OnPointerUp(e));
+            if (wasPressed != null && wasPressed == go) Send<IPointerClickHandler>(go, (h, e) => h.OnPointerClick(e));
+        }
+
+        public static void Tap(GameObject go)
+        {
+            Press(go);
+            Release(go);
+        }
+
+        private static Vector2 Pointer() => new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+
+        // Like ExecuteEvents.ExecuteHierarchy: the first object up the parents with an active handler gets it.
+        private static void Send<T>(GameObject go, Action<T, PointerEventData> call) where T : class, IEventSystemHandler
+        {
+            for (var t = go != null ? go.transform : null; t != null; t = t.parent)
+            {
+                var found = false;
+                foreach (var h in t.GetComponents<T>())
+                {
+                    if (h is Behaviour b && !b.isActiveAndEnabled) continue;
+                    found = true;
+                    call(h, new PointerEventData(EventSystem.current) { position = Pointer(), pressPosition = pressPosition });
+                }
+                if (found) return;
+            }
+        }
+    }
+}
