@@ -23,6 +23,11 @@ public class DirectionGuide : MonoBehaviour
 
     public void UpdatePosition()
     {
+        // The countdown ticks before Init has named the rival.
+        if (racer == null)
+        {
+            return;
+        }
         Vector3 point = camera.WorldToScreenPoint(racer.transform.position);
         bool onScreen = point.z > 0 && point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height;
         gameObject.SetActive(!onScreen);

@@ -114,7 +114,7 @@ public class MatchingUI : MonoBehaviour
     {
         // joinedIndex is reset to 0 before Continue, so rows are filled from the start each match.
         var row = matchingPlayerUIs[joinedIndex];
-        row.GetComponentInChildren<Image>().sprite = RankIcons.Instance.GetImageFromIdx(enemy.Rank);
+        row.GetComponentInChildren<Image>(true).sprite = RankIcons.Instance.GetImageFromIdx(enemy.Rank);
         enemy.transform.SetParent(row.transform, false);
         enemy.transform.localPosition = new Vector3(0, 60, -50);
         enemy.transform.localRotation = isPlayer ? Quaternion.Euler(10, 150, -5) : Quaternion.Euler(0, 160, 0);

@@ -1,8 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,6 @@ public class EngineCollection { }
 public static class TestEngine
 {
     static readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
-    static List<(FieldInfo field, object value)> firstValues;
 
     static TestEngine()
     {
@@ -23,42 +21,40 @@ public static class TestEngine
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dir, "data"));
     }
 
-    // A new scene on a new install: no objects, no saved data, and the game's statics as after
-    // Unity's domain reload on entering Play Mode.
+    // A first launch on a new install: no saved data.
     public static void Fresh()
     {
-        EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
         Directory.CreateDirectory(Path.Combine(dir, "data"));
-        firstValues ??= StaticFields();
-        foreach (var (field, value) in firstValues)
+        Relaunch();
+    }
+
+    // The next launch: no objects, and the game's statics started over as after Unity's domain
+    // reload on entering Play Mode; saved data stays.
+    public static void Relaunch()
+    {
+        EngineLoop.Reset();
+        foreach (var type in typeof(BallHolderController).Assembly.GetTypes())
         {
-            var type = field.FieldType;
-            bool ownState = type.IsClass && type.Assembly == field.DeclaringType.Assembly
-                && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
-            field.SetValue(null, ownState ? Activator.CreateInstance(type) : value);
+            if (type.Name.StartsWith("<") || type.ContainsGenericParameters) continue;
+            Rerun(type);
+            if (type.BaseType is { IsGenericType: true } b && b.Assembly == type.Assembly) Rerun(b);
         }
     }
 
-    static List<(FieldInfo, object)> StaticFields()
+    // TypeInitializer.Invoke does nothing once a type is initialised, so its .cctor is called from IL.
+    static void Rerun(Type type)
     {
-        var fields = new List<(FieldInfo, object)>();
-        var assembly = typeof(BallHolderController).Assembly;
-        var types = new HashSet<Type>();
-        foreach (var type in assembly.GetTypes())
+        foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
         {
-            if (type.ContainsGenericParameters) continue;
-            types.Add(type);
-            for (var b = type.BaseType; b != null; b = b.BaseType)
-                if (b.IsGenericType && b.Assembly == assembly) types.Add(b);
+            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
         }
-        foreach (var type in types)
-        {
-            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!field.IsLiteral && !field.IsInitOnly) fields.Add((field, field.GetValue(null)));
-        }
-        return fields;
+        if (type.TypeInitializer == null) return;
+        var rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+        var il = rerun.GetILGenerator();
+        il.Emit(OpCodes.Call, type.TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        rerun.Invoke(null, null);
     }
 }

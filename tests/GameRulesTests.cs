@@ -121,7 +121,7 @@ public class GameRulesTests
 
         var score = ScoreManager.Instance;
         Assert.Equal((2, 125, 1, 1), (score.playerOrder, score.Exp, score.Rank, score.PlayCount));
-        EngineLoop.Reset();
+        TestEngine.Relaunch();
         Make<ScoreManager>("ScoreManager");
         EngineLoop.StartScene();
         score = ScoreManager.Instance;

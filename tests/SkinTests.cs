@@ -1,40 +1,41 @@
 using System.Collections.Generic;
-using System.Reflection;
-using System.Reflection.Emit;
 using HyperCasual.User;
 using HyperCasual.User.AchievementSystem;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
 public class SkinTests
 {
-    // The next launch: a new scene and the game's statics started over; saved data stays.
-    static void Relaunch()
+    const string Shop = "UI/SkinUI/MainPanel/", Items = Shop + "SkinModal/Viewport/Content/Item";
+
+    static void Launch()
     {
-        EngineLoop.Reset();
-        foreach (var type in typeof(Model).Assembly.GetTypes())
-        {
-            if (type.Name.StartsWith("<") || type.ContainsGenericParameters) continue;
-            Rerun(type);
-            if (type.BaseType is { IsGenericType: true } b && b.Assembly == type.Assembly) Rerun(b);
-        }
+        GameScene.Build();
+        EngineLoop.StartScene();
+        EngineLoop.Run(3);
     }
 
-    // TypeInitializer.Invoke does nothing once a type is initialised: its .cctor is called from IL.
-    static void Rerun(System.Type type)
+    static void Tap(string path)
     {
-        foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-        {
-            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-        }
-        if (type.TypeInitializer == null) return;
-        var rerun = new DynamicMethod("Rerun", null, System.Type.EmptyTypes, type.Module, true);
-        var il = rerun.GetILGenerator();
-        il.Emit(OpCodes.Call, type.TypeInitializer);
-        il.Emit(OpCodes.Ret);
-        rerun.Invoke(null, null);
+        PointerInput.Tap(EngineLoop.Find(path));
+        EngineLoop.Run(0.5f);
     }
+
+    static void OpenShopAt(int tab, int item)
+    {
+        Tap("UI/TitleUI/SkinButton");
+        Tap(Shop + "ClickButton/Tab" + tab);
+        Tap(Shop + new[] { "Skin", "Weapon", "Back", "Head", "Face", "Outfit" }[tab] + "Modal/Viewport/Content/Item" + item);
+    }
+
+    static string Text(string path) => EngineLoop.Find(path).GetComponent<Text>().text;
+    static string Sprite(string path) => EngineLoop.Find(path).GetComponent<Image>().sprite.name;
+    static bool Shown(string path) => EngineLoop.Find(path).activeInHierarchy;
+    static string Price => Shown(Shop + "AchievementGauge") ? Text(Shop + "AchievementGauge/Ratio") : null;
+    static string Worn => PlayerStateController.Instance.transform.GetChild(2).name;
 
     [Fact]
     public void ARegistrationAgainKeepsTheStateTheSkinLinkAndOneListener()
@@ -71,7 +72,7 @@ public class SkinTests
     {
         TestEngine.Fresh();
         AchievementManager.Get("__Default").MakeNewAchievement("Top20", "达到", () => true, "Default").TryAchieving();
-        Relaunch();
+        TestEngine.Relaunch();
         var manager = AchievementManager.Get("__Default");
         Assert.True(manager.MakeNewAchievement("Top20", "达到", () => false, "Default").IsAchieved);
         Assert.False(manager.MakeNewAchievement("Top21", "达到", () => false, "Default").IsAchieved);
@@ -91,8 +92,192 @@ public class SkinTests
 
         SkinManager.Instance.SelectSkin(top3, new Color(1, 0.5f, 0.25f));
         Assert.False(top3.IsNew());
-        Relaunch();
+        TestEngine.Relaunch();
         Assert.Equal("Top3", SkinManager.Instance.GetSelectedSkin("Character").Name);
         Assert.Equal(new Color(1, 0.5f, 0.25f), SkinManager.Instance.GetSelectedColor(Color.white));
+    }
+
+    [Fact]
+    public void TheDailyRewardIsOfferedOnceADay()
+    {
+        TestEngine.Fresh();
+        Launch();
+        Assert.True(Shown("UI/TitleUI/DayLogin"));
+        Assert.Equal("DayToday", Sprite("UI/TitleUI/DayLogin/Panel/SignIn1"));
+        Tap("UI/TitleUI/DayLogin/Panel/Get");
+        Assert.Equal(10, PlayerPrefs.GetInt("Life"));
+        Assert.False(Shown("UI/TitleUI/DayLogin"));
+
+        TestEngine.Relaunch();
+        Launch();
+        Assert.False(Shown("UI/TitleUI/DayLogin"));
+    }
+
+    [Fact]
+    public void TheNameAndTheMusicSliderTakeEffect()
+    {
+        TestEngine.Fresh();
+        Launch();
+        var field = EngineLoop.Find("UI/TitleUI/NameField").GetComponent<InputField>();
+        field.text = "Mika";
+        field.onEndEdit.Invoke(field.text);
+        EngineLoop.Find("UI/TitleUI/MusicSlider").GetComponent<Slider>().value = 0;
+        EngineLoop.Frame();
+        Assert.Equal(0, EngineLoop.Find("Music").GetComponent<AudioSource>().volume);
+        Assert.True(Shown("UI/TitleUI/MusicSlider/MuteIcon"));
+
+        TestEngine.Relaunch();
+        Launch();
+        Assert.Equal("Mika", EngineLoop.Find("UI/TitleUI/NameField").GetComponent<InputField>().text);
+    }
+
+    [Fact]
+    public void IntegralWaitsForRank3WhileClassicOpensTheLineup()
+    {
+        TestEngine.Fresh();
+        Launch();
+        Tap("UI/TitleUI/Integral");
+        Assert.False(Shown("UI/MatchingUI"));
+        Tap("UI/TitleUI/Classic");
+        Assert.True(Shown("UI/MatchingUI"));
+    }
+
+    [Theory]
+    [InlineData(0, 3, "600")]   // button 3 is list 1, Top1
+    [InlineData(0, 16, "800")]  // button 16 is list 14, Top14
+    [InlineData(0, 44, "800")]  // from button 22 on the button is the list index
+    [InlineData(0, 0, "钻石一")] // button 0 is the rank skin Top20
+    [InlineData(1, 0, "350")]
+    [InlineData(1, 8, "200")]
+    [InlineData(3, 10, "250")]
+    [InlineData(4, 14, "200")]
+    [InlineData(5, 0, "800")]
+    [InlineData(5, 1, "1200")]
+    [InlineData(5, 2, "2000")]
+    [InlineData(0, 2, null)]    // the default skin is owned: the select button instead
+    public void EachItemShowsItsPriceOrTheSelectButton(int tab, int item, string price)
+    {
+        TestEngine.Fresh();
+        Launch();
+        OpenShopAt(tab, item);
+        Assert.Equal(price, Price);
+        Assert.Equal(price == null, Shown(Shop + "Select"));
+    }
+
+    [Fact]
+    public void OwnedItemsAreReadFromTheCommaList()
+    {
+        TestEngine.Fresh();
+        PlayerPrefs.SetString("SkinWeapon_Get", "0,3,7");
+        PlayerPrefs.SetInt("Life", 1000);
+        Launch();
+        OpenShopAt(1, 5);
+        Tap(Shop + "AchievementGauge/Buy");
+        Assert.Equal("0,3,7,5", PlayerPrefs.GetString("SkinWeapon_Get"));
+        Assert.Equal(850, PlayerPrefs.GetInt("Life"));
+
+        TestEngine.Relaunch();
+        Launch();
+        Tap("UI/TitleUI/SkinButton");
+        var owned = new List<int>();
+        for (int i = 0; i < 10; i++)
+        {
+            if (Sprite(Shop + "WeaponModal/Viewport/Content/Item" + i) == "ItemOwned") owned.Add(i);
+        }
+        Assert.Equal(new[] { 3, 5, 7 }, owned);
+    }
+
+    [Theory]
+    [InlineData(3, "Top1")]
+    [InlineData(23, "Top23")]
+    public void BuyingASkinUnlocksItWithItsBadgeAndPopup(int item, string name)
+    {
+        TestEngine.Fresh();
+        PlayerPrefs.SetInt("Life", 1000);
+        Launch();
+        OpenShopAt(0, item);
+        Tap(Shop + "AchievementGauge/Buy");
+        Assert.Equal(400, PlayerPrefs.GetInt("Life"));
+        Assert.Equal(name, Text("UI/ActivePopup/Panel/Name"));
+        Assert.Equal("SkinOwned", Sprite(Items + item));
+        Assert.True(Shown(Items + item + "/hasNewSkinIcon"));
+        Tap("UI/ActivePopup/Panel/Close");
+        Assert.False(Shown("UI/ActivePopup/Panel"));
+
+        TestEngine.Relaunch();
+        Launch();
+        Tap("UI/TitleUI/SkinButton");
+        Assert.Equal("SkinOwned", Sprite(Items + item));
+        Tap(Shop + "Cancel");
+        Assert.True(Shown("UI/TitleUI/SkinButton/hasNewSkinIcon"));
+    }
+
+    [Fact]
+    public void TooFewCoinsOrALimitedSkinBuysNothing()
+    {
+        TestEngine.Fresh();
+        Launch();
+        OpenShopAt(0, 3);
+        Tap(Shop + "AchievementGauge/Buy");
+        Assert.True(Shown("UI/SkinUI/NoMoneyBg"));
+        Tap(Items + "0");
+        Tap(Shop + "AchievementGauge/Buy");
+        Assert.Equal("当前装扮有限定成就奖励，无法购买！", Text("UI/SkinUI/Text"));
+        Assert.Equal(0, PlayerPrefs.GetInt("VideoUnClock"));
+    }
+
+    [Fact]
+    public void RankingUpUnlocksTheRankSkins()
+    {
+        TestEngine.Fresh();
+        Launch();
+        ScoreManager.Instance.RecordRound(1, 2700, 0);
+        Assert.Equal("Top20", Text("UI/ActivePopup/Panel/Name"));
+        Assert.True(AchievementManager.Get("__Default").MakeNewAchievement("Top20", "达到", () => false, "Default").IsAchieved);
+        Assert.False(AchievementManager.Get("__Default").MakeNewAchievement("Top21", "达到", () => false, "Default").IsAchieved);
+    }
+
+    [Fact]
+    public void AnAppliedSkinIsWornAgainOnTheNextLaunch()
+    {
+        TestEngine.Fresh();
+        PlayerPrefs.SetInt("Life", 1000);
+        Launch();
+        OpenShopAt(0, 3);
+        Tap(Shop + "AchievementGauge/Buy");
+        Tap(Shop + "Select");
+        Assert.StartsWith("Top1", Worn);
+        Assert.StartsWith("Top1", EngineLoop.Find("IslandInTitle/ModelViewer").transform.GetChild(0).name);
+        Assert.False(Shown("UI/SkinUI"));
+
+        TestEngine.Relaunch();
+        Launch();
+        Assert.StartsWith("Top1", Worn);
+        Assert.StartsWith("Top1", EngineLoop.Find("IslandInTitle/ModelViewer").transform.GetChild(0).name);
+    }
+
+    [Fact]
+    public void ATriedSkinIsWornWithoutBeingChosen()
+    {
+        TestEngine.Fresh();
+        Launch();
+        OpenShopAt(0, 30);
+        Tap(Shop + "Try");
+        Assert.True(Shown("UI/MatchingUI"));
+        Assert.StartsWith("Top30", Worn);
+        Assert.Equal("Default", SkinManager.Instance.GetSelectedSkin("Character").Name);
+        Assert.True(ClickObject.TryUseIng);
+    }
+
+    [Fact]
+    public void CancelGoesBackToTheTitle()
+    {
+        TestEngine.Fresh();
+        Launch();
+        OpenShopAt(2, 4);
+        Tap(Shop + "Cancel");
+        Assert.False(Shown("UI/SkinUI"));
+        Assert.True(Shown("UI/AllShowUI"));
+        Assert.StartsWith("Default", Worn);
     }
 }

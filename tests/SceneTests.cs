@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class SceneTests
+{
+    static void Tap(string path) => PointerInput.Tap(EngineLoop.Find(path));
+
+    [Fact]
+    public void ClassicRoundRunsThroughTheLayoutAndBackToTheTitle()
+    {
+        TestEngine.Fresh();
+        GameScene.Build();
+        EngineLoop.StartScene();
+        EngineLoop.Run(3);
+        Tap("UI/TitleUI/DayLogin/Panel/Get");
+        Assert.Equal(10, PlayerPrefs.GetInt("Life"));
+
+        Tap("UI/TitleUI/Classic");
+        for (int i = 0; i < 1200 && !StateManager.Instance.NowStateIs(StateManager.Game); i++)
+        {
+            EngineLoop.Frame();
+        }
+        Assert.True(StateManager.Instance.NowStateIs(StateManager.Game));
+        var player = EngineLoop.Find("GameRuleController/Player").transform;
+        Assert.NotNull(player.GetChild(2).GetComponent<Model>());
+
+        // A bigger rival runs into the player, which ends a Classic round.
+        var rival = EngineLoop.Find("GameRuleController/Rival1").GetComponent<BallHolderController>();
+        rival.Level = 3;
+        rival.transform.position = player.position;
+        EngineLoop.Run(2);
+        Assert.Equal("失败", EngineLoop.Find("UI/ResultUI/ResultText").GetComponent<Text>().text);
+        Assert.Equal(1, ScoreManager.Instance.PlayCount);
+
+        Tap("UI/ResultUI/Back");
+        EngineLoop.Run(0.1f);
+        Assert.True(StateManager.Instance.NowStateIs(StateManager.Title));
+        Assert.True(EngineLoop.Find("UI/TitleUI").activeSelf);
+    }
+}
