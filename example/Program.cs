@@ -123,6 +123,8 @@ static class Program
         if (racer != null)
             parts.Add($"racer name=\"{racer.PlayerName}\" level={racer.Level} score={racer.GameScore} position={t.position}");
         Console.WriteLine(parts.Count == 0 ? path : path + "  " + string.Join("  ", parts));
+        // A racer is shown as one line, not as the bones of its model.
+        if (racer != null) return;
         foreach (Transform child in t)
         {
             Print(child, path + "/");

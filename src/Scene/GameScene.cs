@@ -132,7 +132,7 @@ public static partial class GameScene
                     continue;
                 }
                 int lvl = 1 + Math.Max(Math.Abs(x), Math.Abs(z)) / 7;
-                float size = 0.4f + 0.2f * lvl;
+                float size = 0.3f + 0.1f * lvl;
                 var prop = Block("Prop", field, "Prop", new Vector3(x, size / 2, z), Vector3.one * size, snow[lvl]);
                 prop.GetComponent<BoxCollider>().isTrigger = true;
                 prop.AddComponent<AddRightUseG>().lvl = lvl;
@@ -167,7 +167,9 @@ public static partial class GameScene
         var go = Make(name, parent);
         go.tag = "Player";
         go.AddComponent<Rigidbody>();
-        go.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+        var body = go.AddComponent<BoxCollider>();
+        body.center = new Vector3(0, 0.5f, 0);
+        body.size = new Vector3(0.4f, 1, 0.4f);
         var racer = go.AddComponent<BallHolderController>();
         Set(racer, "snowBallHoldPos", Make("SnowBallHoldPos", go.transform));
         Make("Shadow", go.transform);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Physics (Unity is not available here): queries against the colliders of active objects,
-// and a fixed step with gravity onto ground colliders and OnCollisionEnter when solid colliders start to touch.
+// and a fixed step with gravity onto ground colliders, bodies pushed out of static ones, and OnCollisionEnter when solid
+// colliders start to touch.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -102,6 +103,29 @@ namespace UnityEngine
             }
             rb.transform.position += delta;
             rb.velocity = v;
+            PushOut(rb, solid, bodies);
+        }
+
+        // A body that has moved into a static solid collider from the side is pushed back out along the shorter
+        // horizontal way, as the solver would.
+        static void PushOut(Rigidbody rb, List<Collider> solid, List<Rigidbody> bodies)
+        {
+            for (int i = 0; i < solid.Count; i++)
+            {
+                if (bodies[i] != null) continue;
+                var g = solid[i].bounds;
+                foreach (var c in solid.Where((c, j) => bodies[j] == rb))
+                {
+                    var b = c.bounds;
+                    float ox = Mathf.Min(b.max.x, g.max.x) - System.Math.Max(b.min.x, g.min.x);
+                    float oy = Mathf.Min(b.max.y, g.max.y) - System.Math.Max(b.min.y, g.min.y);
+                    float oz = Mathf.Min(b.max.z, g.max.z) - System.Math.Max(b.min.z, g.min.z);
+                    if (ox <= Eps || oy <= Eps || oz <= Eps) continue;
+                    rb.transform.position += ox < oz
+                        ? new Vector3(b.center.x < g.center.x ? -ox : ox, 0, 0)
+                        : new Vector3(0, 0, b.center.z < g.center.z ? -oz : oz);
+                }
+            }
         }
 
         static void Enter(Collider self, Collider other)
