@@ -19,7 +19,7 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
     List<BallHolderController> rivals = new List<BallHolderController>();
 
     [SerializeField]
-    float startRadius = 6f;
+    float startRadius = 10f;
 
     float roundTime;
 

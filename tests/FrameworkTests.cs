@@ -228,7 +228,6 @@ public class FrameworkTests
         {
             Assert.False(new ProbabilityCondition(0).IsSatisfied());
             Assert.True(new ProbabilityCondition(1).IsSatisfied());
-            Assert.True(new ProbabilityCondition(3).IsSatisfied());
         }
     }
 

@@ -152,6 +152,30 @@ public class GamePartsTests
     }
 
     [Fact]
+    public void AiRivalTurnsFromAWallAndStaysOnTheGround()
+    {
+        TestEngine.Fresh();
+        Ui(true);
+        var ground = new GameObject("Ground", typeof(BoxCollider));
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        ground.transform.localScale = new Vector3(40, 1, 40);
+        var wall = new GameObject("Wall", typeof(BoxCollider)) { tag = "Qiang" };
+        wall.transform.position = new Vector3(3, 1, 0);
+        wall.transform.localScale = new Vector3(1, 2, 8);
+        var rival = Racer("Rival", new Vector3(0, 0.5f, 0));
+        rival.GetComponent<Rigidbody>().useGravity = true;
+        rival.gameObject.AddComponent<AIInputWrapper>();
+        EngineLoop.StartScene();
+        EngineLoop.Run(3);
+
+        // It runs from the wall on the ground: not flung off along it, nor sunk through the field.
+        var position = rival.transform.position;
+        Assert.True(position.x < -2);
+        Assert.Equal(0.5f, position.y, 1);
+        Assert.Equal(0, position.z, 1);
+    }
+
+    [Fact]
     public void RacersEatOnlyStrictlyLowerLevels()
     {
         TestEngine.Fresh();

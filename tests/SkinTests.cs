@@ -113,6 +113,20 @@ public class SkinTests
         Assert.False(Shown("UI/TitleUI/DayLogin"));
     }
 
+    [Theory]
+    [InlineData(6, "Day7Today", 40, 7)]
+    [InlineData(7, "Day7Ahead", 10, 1)]  // after day 7 the week starts again
+    public void TheSeventhDayPaysFortyAndTheWeekCycles(int claimed, string day7, int life, int next)
+    {
+        TestEngine.Fresh();
+        PlayerPrefs.SetInt("SignInNum", claimed);
+        Launch();
+        Assert.Equal(day7, Sprite("UI/TitleUI/DayLogin/Panel/SignIn7"));
+        Tap("UI/TitleUI/DayLogin/Panel/Get");
+        Assert.Equal(life, PlayerPrefs.GetInt("Life"));
+        Assert.Equal(next, PlayerPrefs.GetInt("SignInNum"));
+    }
+
     [Fact]
     public void TheNameAndTheMusicSliderTakeEffect()
     {
@@ -206,10 +220,11 @@ public class SkinTests
 
         TestEngine.Relaunch();
         Launch();
-        Tap("UI/TitleUI/SkinButton");
-        Assert.Equal("SkinOwned", Sprite(Items + item));
-        Tap(Shop + "Cancel");
         Assert.True(Shown("UI/TitleUI/SkinButton/hasNewSkinIcon"));
+        OpenShopAt(0, item);
+        Assert.Equal("SkinOwned", Sprite(Items + item));
+        Tap(Shop + "Select");
+        Assert.False(Shown("UI/TitleUI/SkinButton/hasNewSkinIcon"));
     }
 
     [Fact]

@@ -90,6 +90,8 @@ public static partial class GameScene
 
         var ui = Ui("UI", null);
         var click = ui.AddComponent<ClickObject>();
+        // The shop subscribes to the title's start first, so the title reads its fresh new-skin flag.
+        SkinShop(ui.transform, player.gameObject, skinCamera);
         Title(ui.transform, click, player, island, skinCamera);
         RankGauge(Ui("AllShowUI", ui.transform).transform);
         InGame(ui.transform, player, camera);
@@ -101,7 +103,6 @@ public static partial class GameScene
         Btn("Back", result.transform, result.OnClickBack);
         Label("Text", Ui("SuccessUI", ui.transform).AddComponent<SuccessUI>().transform, "胜利!");
         Setting(ui.transform);
-        SkinShop(ui.transform, player.gameObject, skinCamera);
         var popup = Ui("ActivePopup", ui.transform).AddComponent<ActivePopup>();
         var panel = Ui("Panel", popup.transform, false);
         Set(popup, "panel", panel);
@@ -131,7 +132,7 @@ public static partial class GameScene
                 {
                     continue;
                 }
-                int lvl = 1 + Math.Max(Math.Abs(x), Math.Abs(z)) / 7;
+                int lvl = Math.Max(1, Math.Max(Math.Abs(x), Math.Abs(z)) / 4 - 1);
                 float size = 0.3f + 0.1f * lvl;
                 var prop = Block("Prop", field, "Prop", new Vector3(x, size / 2, z), Vector3.one * size, snow[lvl]);
                 prop.GetComponent<BoxCollider>().isTrigger = true;

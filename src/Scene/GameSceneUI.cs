@@ -38,7 +38,7 @@ public static partial class GameScene
         }
         Set(title, "SignInBtn", days);
         Set(title, "SignInSpr", Sprites("DayAhead", "DayClaimed", "DayToday"));
-        Set(title, "Day7SignInSpr", Sprites("Day7Ahead", "Day7Claimed"));
+        Set(title, "Day7SignInSpr", Sprites("Day7Ahead", "Day7Today"));
         Btn("DoubleGet", panel, title.DoubleGet).gameObject.SetActive(false);
         Btn("Get", panel, title.Get).gameObject.SetActive(false);
 

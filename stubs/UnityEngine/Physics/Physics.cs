@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Physics
     {
         internal const float Dt = 0.02f;
-        const float Eps = 1e-4f;
+        const float Eps = 1e-4f, Skin = 0.1f;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         // Every collider and body made (AddComponent and Instantiate construct them); destroyed ones are dropped.
         internal static readonly List<Collider> colliders = new List<Collider>();
@@ -75,7 +75,8 @@ namespace UnityEngine
         }
 
         // Gravity and velocity move the body; the top of a solid collider of another body or a static one that its
-        // bottom reaches from above stops the fall (no other collision response).
+        // bottom reaches from above, or has sunk below by less than Skin (moved there by its transform), stops the
+        // fall (no other collision response).
         static void Fall(Rigidbody rb, List<Collider> solid, List<Rigidbody> bodies)
         {
             var v = rb.velocity;
@@ -92,7 +93,7 @@ namespace UnityEngine
                     if (bodies[i] == rb) continue;
                     var g = solid[i].bounds;
                     float top = g.max.y;
-                    if (top <= bottom + Eps && top > bottom + delta.y && top > ground &&
+                    if (top <= bottom + Skin && top > bottom + delta.y && top > ground &&
                         g.min.x < hi.x && g.max.x > lo.x && g.min.z < hi.z && g.max.z > lo.z) ground = top;
                 }
                 if (ground > float.NegativeInfinity)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
 using UnityEngine.Purchasing;
 
 namespace HyperCasual.Store.Purchase.Adapters
@@ -73,11 +72,6 @@ namespace HyperCasual.Store.Purchase.Adapters
         {
             this.controller = controller;
             this.extensions = extensions;
-        }
-
-        public void OnInitializeFailed(InitializationFailureReason error)
-        {
-            Debug.LogError("Unity IAP failed to initialize: " + error);
         }
 
         /// <summary>
