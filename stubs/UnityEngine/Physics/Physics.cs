@@ -107,10 +107,11 @@ namespace UnityEngine
             PushOut(rb, solid, bodies);
         }
 
-        // A body that has moved into a static solid collider from the side is pushed back out along the shorter
-        // horizontal way, as the solver would.
+        // A body that has moved into a static solid collider from the side is pushed back out the way it came in (the
+        // side its centre was on after the last step), along the shorter horizontal way, as the solver would.
         static void PushOut(Rigidbody rb, List<Collider> solid, List<Rigidbody> bodies)
         {
+            var moved = rb.settled.HasValue ? rb.transform.position - rb.settled.Value : Vector3.zero;
             for (int i = 0; i < solid.Count; i++)
             {
                 if (bodies[i] != null) continue;
@@ -118,15 +119,14 @@ namespace UnityEngine
                 foreach (var c in solid.Where((c, j) => bodies[j] == rb))
                 {
                     var b = c.bounds;
-                    float ox = Mathf.Min(b.max.x, g.max.x) - System.Math.Max(b.min.x, g.min.x);
-                    float oy = Mathf.Min(b.max.y, g.max.y) - System.Math.Max(b.min.y, g.min.y);
-                    float oz = Mathf.Min(b.max.z, g.max.z) - System.Math.Max(b.min.z, g.min.z);
-                    if (ox <= Eps || oy <= Eps || oz <= Eps) continue;
-                    rb.transform.position += ox < oz
-                        ? new Vector3(b.center.x < g.center.x ? -ox : ox, 0, 0)
-                        : new Vector3(0, 0, b.center.z < g.center.z ? -oz : oz);
+                    if (!Overlap(b, g, -Eps)) continue;
+                    var was = b.center - moved;
+                    float sx = was.x < g.center.x ? g.min.x - b.max.x : g.max.x - b.min.x;
+                    float sz = was.z < g.center.z ? g.min.z - b.max.z : g.max.z - b.min.z;
+                    rb.transform.position += Mathf.Abs(sx) < Mathf.Abs(sz) ? new Vector3(sx, 0, 0) : new Vector3(0, 0, sz);
                 }
             }
+            rb.settled = rb.transform.position;
         }
 
         static void Enter(Collider self, Collider other)

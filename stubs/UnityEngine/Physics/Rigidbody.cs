@@ -11,6 +11,8 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1;
         public Vector3 velocity { get; set; }
+        // Where the last physics step left it.
+        internal Vector3? settled;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
