@@ -35,9 +35,34 @@ public class SceneTests
         Assert.Equal("失败", EngineLoop.Find("UI/ResultUI/ResultText").GetComponent<Text>().text);
         Assert.Equal(1, ScoreManager.Instance.PlayCount);
 
+        // The kill camera follows the rival that ate the player.
+        var camera = EngineLoop.Find("Main Camera").transform;
+        var offset = camera.position - rival.transform.position;
+        rival.transform.position += new Vector3(3, 0, 0);
+        EngineLoop.Frame();
+        Assert.Equal(offset, camera.position - rival.transform.position);
+
         Tap("UI/ResultUI/Back");
         EngineLoop.Run(0.1f);
         Assert.True(StateManager.Instance.NowStateIs(StateManager.Title));
         Assert.True(EngineLoop.Find("UI/TitleUI").activeSelf);
+    }
+
+    [Fact]
+    public void EverySecondRoundTheLightingStepsOnWithTheDaySetting()
+    {
+        TestEngine.Fresh();
+        GameScene.Build();
+        EngineLoop.StartScene();
+        EngineLoop.Run(1);
+        Assert.Equal(new Color(0.6f, 0.6f, 0.65f), RenderSettings.ambientLight);
+        RenderSettings.ambientLight = Color.black;
+        StateManager.Instance.ShiftTo(StateManager.Back);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(Color.black, RenderSettings.ambientLight);
+        StateManager.Instance.ShiftTo(StateManager.Back);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(new Color(0.6f, 0.6f, 0.65f), RenderSettings.ambientLight);
+        Assert.True(EngineLoop.Find("GameRuleController/Misc").activeSelf);
     }
 }
