@@ -78,7 +78,10 @@ public static partial class GameScene
 
         var arm = Make("RescueArm").AddComponent<RescueArm>();
         Set(arm, "animator", arm.gameObject.AddComponent<Animator>());
-        Set(arm, "playerConstraint", player.GetComponent<PositionConstraint>());
+        var grip = player.GetComponent<PositionConstraint>();
+        grip.AddSource(new ConstraintSource { sourceTransform = arm.transform, weight = 1 });
+        grip.translationOffset = new Vector3(0, -2, 0);
+        Set(arm, "playerConstraint", grip);
         Set(arm, "arm1", Make("Arm1", arm.transform).transform);
         Set(arm, "arm2", Make("Arm2", arm.transform).transform);
         Set(player, "RescueObject", arm);
