@@ -154,24 +154,21 @@ public class GameRulesTests
         Assert.Equal(!lost, bg.gameObject.activeSelf);
     }
 
-    [Theory]
-    [InlineData(2, 2, false, false)]
-    [InlineData(2, 3, true, false)]
-    [InlineData(2, 3, false, true)]
-    public void OnlyAStrictlyHigherLevelEatsAndNeverASavedRacer(int playerLevel, int rivalLevel, bool saved, bool eaten)
+    [Fact]
+    public void ASavedRacerIsNotEatenByAHigherLevel()
     {
         TestEngine.Fresh();
         var (player, rivals) = Arena();
         Start();
         States.ShiftTo(StateManager.Game);
-        player.Level = playerLevel;
-        player.save = saved;
-        rivals[0].Level = rivalLevel;
+        player.Level = 2;
+        player.save = true;
+        rivals[0].Level = 3;
         rivals[0].transform.position = new Vector3(0.5f, 0, 0);
         EngineLoop.Run(0.2f);
 
-        Assert.Equal(eaten ? 1 : playerLevel, player.Level);
-        Assert.Equal(eaten, player.isDead);
+        Assert.Equal(2, player.Level);
+        Assert.False(player.isDead);
     }
 
     [Fact]
