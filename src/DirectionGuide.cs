@@ -5,7 +5,6 @@ using UnityEngine.UI;
 /// An arrow image at the screen's edge pointing toward a rival that is off screen; hidden while
 /// the rival is on screen.
 /// </summary>
-[RequireComponent(typeof(Image))]
 public class DirectionGuide : MonoBehaviour
 {
     public Camera camera;

@@ -66,7 +66,6 @@ public class ScoreManager : SingletonMonoBehaviour<ScoreManager>
         PlayerPrefs.SetInt("Exp", Exp);
         PlayerPrefs.SetInt("PlayCount", PlayCount);
         PlayerPrefs.SetInt("Rank", newRank);
-        PlayerPrefs.Save();
         rank.Value = newRank;
         killPerOneGame.Value = kills;
     }

@@ -55,7 +55,6 @@ public static partial class GameScene
 
         var lighting = Make("LightingController").AddComponent<LightingController>();
         Set(lighting, "LPWater", Prefabs.Mat("LPWater"));
-        Set(lighting, "WheelTrail", Prefabs.Mat("WheelTrail"));
         Data(lighting, "Day", "MiscObjecs", misc, "SunColor", new Color(1f, 0.95f, 0.8f), "SeaColor", new Color(0.2f, 0.5f, 0.8f),
             "Ambient", new Color(0.6f, 0.6f, 0.65f), "WheelTrailColor", Color.white);
 
@@ -72,19 +71,16 @@ public static partial class GameScene
         Data(cameraState, "InGameSetting", "position", new Vector3(0, 8, -8), "rotation", new Vector3(45, 0, 0), "FieldOfView", 60f);
 
         var director = Make("InputDirector").AddComponent<InputDirector>();
-        Make("Arrow", director.transform);
         Set(director, "target", player.transform);
         Set(director, "input", player.GetComponent<SwipeController>());
 
         var arm = Make("RescueArm").AddComponent<RescueArm>();
-        Set(arm, "animator", arm.gameObject.AddComponent<Animator>());
         var grip = player.GetComponent<PositionConstraint>();
         grip.AddSource(new ConstraintSource { sourceTransform = arm.transform, weight = 1 });
         grip.translationOffset = new Vector3(0, -2, 0);
         Set(arm, "playerConstraint", grip);
         Set(arm, "arm1", Make("Arm1", arm.transform).transform);
         Set(arm, "arm2", Make("Arm2", arm.transform).transform);
-        Set(player, "RescueObject", arm);
 
         Make("Music").AddComponent<AudioSource>();
         var island = Make("IslandInTitle");

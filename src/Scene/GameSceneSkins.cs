@@ -15,7 +15,6 @@ public static partial class GameScene
     static GameObject SkinCamera()
     {
         var go = Make("SkinUICamera");
-        go.AddComponent<Camera>();
         var t = go.transform;
         var skins = Make("CameraS", t).transform;
         for (int i = 0; i <= 44; i++)

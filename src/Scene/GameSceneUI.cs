@@ -12,7 +12,6 @@ public static partial class GameScene
         Set(title, "Player", player);
         Set(title, "TitleScene", island);
         Set(title, "Blind", Img("Blind", t));
-        Set(title, "bg", Img("bg", t).gameObject);
         Set(title, "Par_Title", Ui("Par_Title", t));
         var nameField = Img("NameField", t).gameObject.AddComponent<InputField>();
         nameField.onEndEdit.AddListener(_ => title.OnChangedName());
@@ -99,7 +98,6 @@ public static partial class GameScene
         Set(matching, "joinedPlayerNameText", Label("JoinedName", Prefabs.Shelf));
         var intro = Ui("Intrutuce", t);
         Set(intro.AddComponent<TutorialMovement>(), "Finger", (RectTransform)Img("Finger", intro.transform).transform);
-        Set(matching, "Intrutuce", intro);
     }
 
     static void Setting(Transform ui)

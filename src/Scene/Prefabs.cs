@@ -32,7 +32,7 @@ public static class Prefabs
 
     /// <summary>
     /// A character named name: the Model on the root, the body (child 0) with its meshes and item
-    /// slots. Top15..Top29 wear body 2 and Top30 on body 1, the rest body 0, as SkinUI's previews.
+    /// slots. Top15..Top29 wear body 2, Top30..Top44 body 1, the rest body 0, as SkinUI's previews.
     /// </summary>
     public static Model Character(string name, Transform parent)
     {
@@ -44,7 +44,6 @@ public static class Prefabs
         var body = Make(n < 15 ? "Body0" : n < 30 ? "Body2" : "Body1", root.transform);
         body.AddComponent<Animator>();
         Inspector.Set(model, "trailAnchors", new List<Transform> { Make("TrailAnchor", root.transform).transform });
-        Inspector.Set(model, "bodyMaterialIndex", 0);
 
         Make("Shadow", body.transform);
         var meshes = Make("Meshes", body.transform).transform;

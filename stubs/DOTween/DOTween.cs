@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, InCubic, OutExpo, InBack, OutBack }
+    public enum Ease { OutQuad, InCubic, OutExpo, InBack, OutBack }
 
     public class Tween
     {
@@ -41,7 +41,6 @@ namespace DG.Tweening
         {
             foreach (var t in running.ToArray())
             {
-                if (!running.Contains(t)) continue;
                 if (t.apply != null && t.target == null)
                 {
                     running.Remove(t);
@@ -65,8 +64,7 @@ namespace DG.Tweening
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutExpo: return 1f - MathF.Pow(2f, -10f * t);
                 case Ease.InBack: return c3 * t * t * t - c1 * t * t;
-                case Ease.OutBack: return 1f + c3 * MathF.Pow(t - 1f, 3f) + c1 * MathF.Pow(t - 1f, 2f);
-                default: return t;
+                default: return 1f + c3 * MathF.Pow(t - 1f, 3f) + c1 * MathF.Pow(t - 1f, 2f); // OutBack
             }
         }
     }

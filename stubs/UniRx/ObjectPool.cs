@@ -13,19 +13,17 @@ namespace UniRx.Toolkit
         public int Count => queue.Count;
 
         protected abstract T CreateInstance();
-        protected virtual void OnBeforeRent(T instance) => instance.gameObject.SetActive(true);
-        protected virtual void OnBeforeReturn(T instance) => instance.gameObject.SetActive(false);
 
         public T Rent()
         {
             var instance = queue.Count > 0 ? queue.Dequeue() : CreateInstance();
-            OnBeforeRent(instance);
+            instance.gameObject.SetActive(true);
             return instance;
         }
 
         public void Return(T instance)
         {
-            OnBeforeReturn(instance);
+            instance.gameObject.SetActive(false);
             queue.Enqueue(instance);
         }
 

@@ -27,8 +27,5 @@ namespace UniRx.Triggers
             if (trigger == null) trigger = gameObject.AddComponent<ObservableDestroyTrigger>();
             return trigger.Destroyed;
         }
-
-        public static IObservable<Unit> OnDestroyAsObservable(this Component component) =>
-            component.gameObject.OnDestroyAsObservable();
     }
 }

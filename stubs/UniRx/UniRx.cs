@@ -7,24 +7,16 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
-    [Serializable]
-    public struct Unit : IEquatable<Unit>
+    public struct Unit
     {
         public static Unit Default => default;
-        public bool Equals(Unit other) => true;
-        public override bool Equals(object obj) => obj is Unit;
-        public override int GetHashCode() => 0;
-        public override string ToString() => "()";
     }
 
-    public interface ISubject<T> : IObserver<T>, IObservable<T> { }
-
-    public sealed class Subject<T> : ISubject<T>
+    public sealed class Subject<T> : IObservable<T>
     {
         private readonly System.Reactive.Subjects.Subject<T> inner = new System.Reactive.Subjects.Subject<T>();
 
         public void OnNext(T value) => inner.OnNext(value);
-        public void OnError(Exception error) => inner.OnError(error);
         public void OnCompleted() => inner.OnCompleted();
         public IDisposable Subscribe(IObserver<T> observer) => inner.Subscribe(observer);
     }
@@ -68,19 +60,10 @@ namespace UniRx
             System.ObservableExtensions.Subscribe(source);
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) =>
             System.ObservableExtensions.Subscribe(source, onNext);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
-            System.ObservableExtensions.Subscribe(source, onNext, onError);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) =>
-            System.ObservableExtensions.Subscribe(source, onNext, onCompleted);
-    }
-
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T>
-    {
-        T Value { get; }
     }
 
     // Setting a different value notifies; a new subscriber gets the current value at once.
-    public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>
+    public class ReactiveProperty<T> : IObservable<T>
     {
         private readonly System.Reactive.Subjects.Subject<T> changed = new System.Reactive.Subjects.Subject<T>();
         private T value;
@@ -104,7 +87,5 @@ namespace UniRx
             observer.OnNext(value);
             return changed.Subscribe(observer);
         }
-
-        public override string ToString() => value?.ToString() ?? "null";
     }
 }

@@ -1,5 +1,6 @@
 // Stand-ins for the UnityEngine attributes the scripts carry (Unity is not available here). Only
-// SerializeField and RequireComponent have an effect (serialization/Instantiate, AddComponent).
+// SerializeField, RequireComponent, RuntimeInitializeOnLoadMethod and ContextMenu have an effect
+// (serialization/Instantiate, AddComponent, EngineLoop.StartScene, the host's menu command).
 using System;
 
 namespace UnityEngine
@@ -9,12 +10,12 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute { }
     public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
     public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
+    public class SpaceAttribute : PropertyAttribute { }
     public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
     public sealed class DisallowMultipleComponent : Attribute { }
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;

@@ -17,15 +17,7 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent)
         {
-            var root = original as GameObject ?? (original as Component)?.gameObject;
-            if (root == null)
-            {
-                var copy = (Object)original.ShallowCopy();
-                copy.destroyed = false;
-                CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var root = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var rootCopy = Build(root, map);
             rootCopy.name = root.name + "(Clone)";

@@ -1,39 +1,32 @@
 // Stand-in for Unity's coroutines and yield instructions (Unity is not available here). A coroutine
 // runs at once up to its first yield; EngineLoop resumes it each frame after Update: null/0 the next
-// frame, WaitForSeconds once the time has passed, WaitUntil/CustomYieldInstruction while keepWaiting,
-// WaitForEndOfFrame at the frame's end, a nested IEnumerator inline, a Coroutine when it has finished.
+// frame, WaitForSeconds once the time has passed, WaitUntil once its predicate holds, WaitForEndOfFrame
+// at the frame's end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
+    // Run as a nested IEnumerator: it yields (waits a frame) while the predicate is false.
+    public sealed class WaitUntil : IEnumerator
     {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
+        public object Current => null;
+        public bool MoveNext() => !predicate();
+        public void Reset() { }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal static readonly List<Coroutine> running = new List<Coroutine>();
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -41,7 +34,6 @@ namespace UnityEngine
         internal bool done, atEndOfFrame;
         int frame;
         double until;
-        Coroutine waitingFor;
 
         Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -64,12 +56,11 @@ namespace UnityEngine
             owner.routines?.Remove(this);
         }
 
-        internal bool Ready => !atEndOfFrame && frame < Time.frameCount && Time.now >= until && (waitingFor == null || waitingFor.done);
+        internal bool Ready => !atEndOfFrame && frame < Time.frameCount && Time.now >= until;
 
         internal void Step()
         {
             atEndOfFrame = false;
-            waitingFor = null;
             until = 0;
             frame = Time.frameCount;
             while (!done)
@@ -90,7 +81,6 @@ namespace UnityEngine
                     case IEnumerator nested: stack.Push(nested); continue;
                     case WaitForSeconds w: until = Time.now + w.seconds; return;
                     case WaitForEndOfFrame _: atEndOfFrame = true; return;
-                    case Coroutine other: waitingFor = other; frame = -1; return;
                     default: return;
                 }
             }

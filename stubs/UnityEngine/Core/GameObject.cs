@@ -60,13 +60,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform) || type == typeof(Transform))
                 return type == typeof(RectTransform) && !(transform is RectTransform) ? transform.BecomeRect() : transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             EngineLoop.Added(c);
@@ -81,15 +80,15 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) where T : class =>
+        internal T GetComponentInChildren<T>(bool includeInactive) where T : class =>
             transform.Search(go => includeInactive || go.activeInHierarchy, go => go.GetComponent<T>());
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        internal T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            transform.Search<object>(go => includeInactive || go.activeInHierarchy, go =>
+            transform.Search<object>(go => go.activeInHierarchy, go =>
             {
                 list.AddRange(go.components.OfType<T>());
                 return null;
@@ -97,35 +96,24 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        // Unity semantics: an active object of that name, roots first then depth-first; a name with '/'
-        // is a path from a root.
+        // Unity semantics: an active object of that name, roots first then depth-first.
         public static GameObject Find(string name)
         {
-            if (name.Contains('/'))
-            {
-                var go = EngineLoop.Find(name.TrimStart('/'));
-                return go != null && go.activeInHierarchy ? go : null;
-            }
             var roots = EngineLoop.roots.Where(r => r.active && !r.destroyed).ToList();
             return roots.FirstOrDefault(r => r.name == name)
                 ?? roots.Select(r => r.transform.Search(g => g.active, g => g.name == name ? g : null)).FirstOrDefault(g => g != null);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        // Calls the method on every live MonoBehaviour that has it (none need have it).
+        internal void SendMessage(string methodName, object value)
         {
-            bool received = false;
             foreach (var c in components.ToArray())
             {
                 if (!(c is MonoBehaviour b) || b.destroyed) continue;
                 var m = Messages.Find(c.GetType(), methodName, value);
                 if (m == null) continue;
-                received = true;
                 Messages.Call(b, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -1,7 +1,6 @@
 // Part of the UnityEngine stand-in (Unity is not available here): finds message methods by name,
 // public or private, up the base classes, cached per type; calls them, logging exceptions as Unity does.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -37,10 +36,7 @@ namespace UnityEngine
 
         internal static void Call(object target, MethodInfo m, object[] args)
         {
-            try
-            {
-                if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour b) b.StartCoroutine(e);
-            }
+            try { m.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 

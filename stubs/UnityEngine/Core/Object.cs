@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Object (Unity is not available here): name, a destroyed object == null and
-// false, Destroy at the end of the frame, Instantiate (deep copy, see Cloner.cs), FindObjectOfType.
+// false, Destroy at the end of the frame, Instantiate (deep copy, see Cloner.cs), FindObjectOfType (active ones).
 using System;
 
 namespace UnityEngine
@@ -22,21 +22,19 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
-            if (obj) EngineLoop.ScheduleDestroy(obj, t);
+            if (obj) EngineLoop.ScheduleDestroy(obj);
         }
 
-        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object
+        public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var root in EngineLoop.Roots)
             {
-                var found = root.transform.Search(go => includeInactive || go.activeInHierarchy, go => go.GetComponent<T>());
+                var found = root.transform.Search(go => go.activeInHierarchy, go => go.GetComponent<T>());
                 if (found != null) return found;
             }
             return null;
         }
-
-        internal object ShallowCopy() => MemberwiseClone();
     }
 }

@@ -40,12 +40,10 @@ namespace UnityEngine
     public static class Input
     {
         static bool held;
-        static int downFrame = -1, upFrame = -1;
+        static int downFrame = -1;
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => held ? 1 : 0;
         public static bool GetMouseButtonDown(int button) => button == 0 && downFrame == Time.frameCount;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonUp(int button) => button == 0 && upFrame == Time.frameCount;
 
         internal static void Press(float x, float y)
         {
@@ -56,16 +54,12 @@ namespace UnityEngine
 
         internal static void Move(float x, float y) => mousePosition = new Vector3(x, y, 0);
 
-        internal static void Release()
-        {
-            held = false;
-            upFrame = Time.frameCount + 1;
-        }
+        internal static void Release() => held = false;
 
         internal static void Reset()
         {
             held = false;
-            downFrame = upFrame = -1;
+            downFrame = -1;
             mousePosition = Vector3.zero;
         }
     }
@@ -76,8 +70,8 @@ namespace UnityEngine
         public static int height => 1920;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {

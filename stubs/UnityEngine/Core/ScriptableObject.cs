@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.ScriptableObject (Unity is not available here): CreateInstance makes one
-// and calls its Awake and OnEnable by name.
+// (none of the project's has an Awake or OnEnable message to call).
 using System;
 
 namespace UnityEngine
@@ -8,10 +8,7 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            var so = (T)Activator.CreateInstance(typeof(T), true);
-            Messages.Send(so, "Awake");
-            Messages.Send(so, "OnEnable");
-            return so;
+            return (T)Activator.CreateInstance(typeof(T), true);
         }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         {
             int i = names.IndexOf(name);
             if (i >= 0) return i;
-            if (names.Count == 32) return -1;
             names.Add(name);
             return names.Count - 1;
         }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
 
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-        public static float Range(float min, float max) => min + (max - min) * value;
 
         public static Color ColorHSV() => HSV(value, value, value);
 

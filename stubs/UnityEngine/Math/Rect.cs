@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.Rect (Unity is not available here): a 2D rectangle.
+// Stand-in for UnityEngine.Rect (Unity is not available here): a 2D rectangle's size.
 namespace UnityEngine
 {
     public struct Rect
     {
-        public float x, y, width, height;
+        public float width, height;
 
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float width, float height) { this.width = width; this.height = height; }
     }
 }

@@ -3,11 +3,9 @@ namespace UnityEngine
 {
     public class Collision
     {
-        internal Collision(Collider other) { collider = other; }
+        internal Collision(Collider other) { gameObject = other.gameObject; }
 
-        public Collider collider { get; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
+        // The other collider's object.
+        public GameObject gameObject { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> rigidbodies = new List<Rigidbody>();
 
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         [ModuleInitializer]
         internal static void Hook()
@@ -28,8 +28,8 @@ namespace UnityEngine
         static List<Collider> Colliders(int layerMask) => colliders.Where(c => c != null && c.enabled &&
             (layerMask & (1 << c.gameObject.layer)) != 0 && c.gameObject.activeInHierarchy).ToList();
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
-            Colliders(layerMask).Where(c => (c.ClosestPoint(position) - position).magnitude <= radius).ToArray();
+        public static Collider[] OverlapSphere(Vector3 position, float radius) =>
+            Colliders(-1).Where(c => (c.ClosestPoint(position) - position).magnitude <= radius).ToArray();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
@@ -132,10 +132,10 @@ namespace UnityEngine
         static void Enter(Collider self, Collider other)
         {
             var collision = new Collision(other);
-            self.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
+            self.gameObject.SendMessage("OnCollisionEnter", collision);
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject)
-                rb.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
+                rb.gameObject.SendMessage("OnCollisionEnter", collision);
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Rigidbody (Unity is not available here): a body moved by the stand-in physics each fixed step.
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Acceleration = 5 }
 
     public class Rigidbody : Component
     {
@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1;
         public Vector3 velocity { get; set; }
         // Where the last physics step left it.
         internal Vector3? settled;
@@ -19,16 +18,10 @@ namespace UnityEngine
         public void MovePosition(Vector3 p) { transform.position = p; }
         public void MoveRotation(Quaternion r) { transform.rotation = r; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        // Acceleration, the only mode: mass plays no part.
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Physics.Dt; break;
-                case ForceMode.Acceleration: velocity += force * Physics.Dt; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            if (!isKinematic) velocity += force * Physics.Dt;
         }
     }
 }

@@ -1,17 +1,15 @@
-// Stand-in for UnityEngine.SphereCollider (Unity is not available here): a sphere scaled by the largest axis of the transform.
+// Stand-in for UnityEngine.SphereCollider (Unity is not available here): a sphere of radius 0.5 at the transform's
+// position, scaled by the largest axis of the transform.
 using System;
 
 namespace UnityEngine
 {
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal Vector3 WorldCenter => transform.position + Vector3.Scale(center, transform.lossyScale);
+        internal Vector3 WorldCenter => transform.position;
         internal float WorldRadius
         {
-            get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
+            get { var s = transform.lossyScale; return 0.5f * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
         }
 
         public override Bounds bounds => new Bounds(WorldCenter, Vector3.one * (2 * WorldRadius));

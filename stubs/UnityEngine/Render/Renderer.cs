@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get => shared.Length > 0 ? shared[0] : null;
             set => shared = Put(shared, 0, value);
         }
 

@@ -5,38 +5,20 @@ using System;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
     }
 
-    public abstract class UIBehaviour : MonoBehaviour { }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-
-        protected void OnEnable() => current = this;
-
-        protected void OnDisable()
-        {
-            if (current == this) current = null;
-        }
-    }
+    // Only looked for (the game makes one when there is none); PointerInput delivers events without it.
+    public class EventSystem : MonoBehaviour { }
 
     public static class PointerInput
     {
@@ -78,7 +60,7 @@ namespace UnityEngine.EventSystems
         private static Vector2 Pointer() => new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
         // Like ExecuteEvents.ExecuteHierarchy: the first object up the parents with an active handler gets it.
-        private static void Send<T>(GameObject go, Action<T, PointerEventData> call) where T : class, IEventSystemHandler
+        private static void Send<T>(GameObject go, Action<T, PointerEventData> call) where T : class
         {
             for (var t = go != null ? go.transform : null; t != null; t = t.parent)
             {
@@ -87,7 +69,7 @@ namespace UnityEngine.EventSystems
                 {
                     if (h is Behaviour b && !b.isActiveAndEnabled) continue;
                     found = true;
-                    call(h, new PointerEventData(EventSystem.current) { position = Pointer(), pressPosition = pressPosition });
+                    call(h, new PointerEventData { position = Pointer(), pressPosition = pressPosition });
                 }
                 if (found) return;
             }

@@ -1,26 +1,18 @@
-// Stand-in for UnityEngine.UI Graphic, Image and Text: their state only (printing stands in for drawing).
-using UnityEngine.EventSystems;
-
+// Stand-in for UnityEngine.UI Image and Text: their state only (printing stands in for drawing).
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public class Image : MonoBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
-    }
-
-    public class Image : Graphic
-    {
-        private float fill = 1f;
-
+        public Color color { get; set; } = Color.white;
         public Sprite sprite { get; set; }
-        public float fillAmount { get => fill; set => fill = System.Math.Clamp(value, 0f, 1f); }
+        public float fillAmount { get; set; } = 1f;
 
         // Placeholder sprites carry no pixel size, so the rect keeps its size.
         public void SetNativeSize() { }
     }
 
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
-        public virtual string text { get; set; } = "";
+        public string text { get; set; } = "";
     }
 }

@@ -1,19 +1,12 @@
 // Stand-in for UnityEngine.UI layout: RectOffset, LayoutGroup, GridLayoutGroup (upper-left start, rows
-// first; a flexible grid takes its width from sizeDelta.x) and CanvasScaler. The layout pass runs in LateUpdate.
+// first; a fixed column or row count) and CanvasScaler. The layout pass runs in LateUpdate.
 using System;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
     public class RectOffset
     {
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left; this.right = right; this.top = top; this.bottom = bottom;
-        }
-
         public int left { get; set; }
         public int right { get; set; }
         public int top { get; set; }
@@ -23,7 +16,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public abstract class LayoutGroup : UIBehaviour
+    public abstract class LayoutGroup : MonoBehaviour
     {
         protected List<RectTransform> rectChildren = new List<RectTransform>();
 
@@ -53,7 +46,7 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public enum Constraint { FixedColumnCount, FixedRowCount }
 
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
         public Vector2 spacing { get; set; }
@@ -67,14 +60,7 @@ namespace UnityEngine.UI
         private int Columns()
         {
             var n = rectChildren.Count;
-            switch (constraint)
-            {
-                case Constraint.FixedColumnCount: return constraintCount;
-                case Constraint.FixedRowCount: return Math.Max(1, (n + constraintCount - 1) / constraintCount);
-                default:
-                    var width = ((RectTransform)transform).sizeDelta.x - padding.left - padding.right;
-                    return Math.Max(1, (int)Math.Floor((width + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
-            }
+            return constraint == Constraint.FixedColumnCount ? constraintCount : Math.Max(1, (n + constraintCount - 1) / constraintCount);
         }
 
         // Cell centres measured from the group's upper-left corner (anchors upper-left, pivot centre).
@@ -102,7 +88,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class CanvasScaler : UIBehaviour
+    public class CanvasScaler : MonoBehaviour
     {
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
     }

@@ -1,73 +1,40 @@
-// Stand-in for UnityEngine.UI Selectable, Button, Slider and InputField; PointerInput / the host drive them.
+// Stand-in for UnityEngine.UI Button, Slider and InputField; PointerInput / the host drive them.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : MonoBehaviour, IPointerClickHandler
     {
         [System.Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
+        public bool interactable { get; set; } = true;
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
             if (interactable && isActiveAndEnabled) onClick.Invoke();
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : MonoBehaviour
     {
-        [System.Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
         private float current;
 
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float value
-        {
-            get => current;
-            set
-            {
-                var v = System.Math.Clamp(value, minValue, maxValue);
-                if (v == current) return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        // From 0 to 1.
+        public float value { get => current; set => current = System.Math.Clamp(value, 0f, 1f); }
     }
 
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         [System.Serializable]
         public class SubmitEvent : UnityEvent<string> { }
-        [System.Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
 
         private string current = "";
 
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
-        public string text
-        {
-            get => current;
-            set
-            {
-                var v = value ?? "";
-                if (v == current) return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public string text { get => current; set => current = value ?? ""; }
     }
 }

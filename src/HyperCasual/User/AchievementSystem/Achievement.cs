@@ -11,7 +11,6 @@ namespace HyperCasual.User.AchievementSystem
     {
         private readonly string key;
         private Func<bool> condition;
-        private Func<float> ratioFunc;
         private Func<string> ratioTextFunc;
         private List<Action<Achievement>> listeners = new List<Action<Achievement>>();
         // Set by a second registration: its listeners replace the first one's when they are added,
@@ -49,7 +48,8 @@ namespace HyperCasual.User.AchievementSystem
             }
         }
 
-        public void RegisterRatioFunc(Func<float> func) => ratioFunc = func;
+        // Nothing shows the ratio itself; only its text is read.
+        public void RegisterRatioFunc(Func<float> func) { }
 
         public void RegisterRatioTextFunc(Func<string> func) => ratioTextFunc = func;
 
