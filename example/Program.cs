@@ -36,6 +36,10 @@ static class Program
             {
                 Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
+            catch (ArgumentException e)
+            {
+                Console.Error.WriteLine(e.Message);
+            }
             catch (Exception e)
             {
                 Console.Error.WriteLine(e);
