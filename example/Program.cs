@@ -95,7 +95,7 @@ static class Program
         throw new ArgumentException("no menu item " + item);
     }
 
-    // What a screen would show: the active objects with their texts, sprites, buttons and racers.
+    // What a screen would show: the active objects with their texts, sprites, buttons, sound volume and racers.
     static void Show(GameObject root)
     {
         var roots = root != null ? new[] { root } : EngineLoop.Roots.ToArray();
@@ -123,6 +123,8 @@ static class Program
         if (slider != null) parts.Add("slider=" + slider.value.ToString(CultureInfo.InvariantCulture));
         var field = t.GetComponent<InputField>();
         if (field != null) parts.Add("input=\"" + field.text + "\"");
+        var audio = t.GetComponent<AudioSource>();
+        if (audio != null) parts.Add("volume=" + audio.volume.ToString(CultureInfo.InvariantCulture));
         var racer = t.GetComponent<BallHolderController>();
         if (racer != null)
             parts.Add($"racer name=\"{racer.PlayerName}\" level={racer.Level} score={racer.GameScore} position={t.position}");
