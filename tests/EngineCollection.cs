@@ -14,19 +14,19 @@ public class EngineCollection { }
 public static class TestEngine
 {
     static readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    static int installs;
 
     static TestEngine()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(dir, "prefs.json"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dir, "data"));
     }
 
-    // A first launch on a new install: no saved data.
+    // A first launch on a new install: no saved data, PlayerPrefs in a new file.
     public static void Fresh()
     {
-        PlayerPrefs.DeleteAll();
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
         Directory.CreateDirectory(Path.Combine(dir, "data"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(dir, "prefs" + ++installs + ".json"));
         Relaunch();
     }
 

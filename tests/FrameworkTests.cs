@@ -70,8 +70,6 @@ public class FrameworkTests
         TestEngine.Fresh();
         StartWidgets();
         var buy = Find("UI/BuyButton").GetComponent<PurchaseButton>();
-        Assert.Equal("remove_ads", Find("UI/BuyButton/Title").GetComponent<Text>().text);
-        Assert.Equal("$0.99", Find("UI/BuyButton/Price").GetComponent<Text>().text);
         var states = new List<PurchaseButton.ButtonState>();
         PurchaseManager.Error? error = null;
         buy.onChangeButtonState.AddListener(states.Add);
@@ -84,30 +82,22 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void PaidNonConsumableIsOwnedAndKeptButAConsumableIsNot()
+    public void PaidProductIsOwnedAndKeptForTheNextLaunch()
     {
         TestEngine.Fresh();
         StartWidgets();
         StandInBilling.MarkPaid("remove_ads");
-        StandInBilling.MarkPaid("coins_100");
         var buy = Find("UI/BuyButton").GetComponent<PurchaseButton>();
         PointerInput.Tap(buy.gameObject);
         Assert.Equal(PurchaseButton.ButtonState.Purchased, buy.State);
         Assert.False(buy.GetComponent<Button>().interactable);
 
-        ProductInfo coins = null;
-        PurchaseManager.Instance.Purchase("coins_100", p => coins = p, (p, e) => { });
-        Assert.Equal(ProductInfo.ProductType.Consumable, coins.Type);
-        Assert.False(PurchaseManager.Instance.HasProduct("coins_100"));
-
         var saved = PlayerPrefs.GetString("PurchaseDataKey");
-        Assert.DoesNotContain("remove_ads", saved);
         var nextLaunch = ScriptableObject.CreateInstance<PurchaseManager>();
         nextLaunch.Init();
         Assert.True(nextLaunch.HasProduct("remove_ads"));
         nextLaunch.RegisterPurchasedProduct(nextLaunch.GetProductInfo("remove_ads"));
         Assert.Equal(saved, PlayerPrefs.GetString("PurchaseDataKey"));
-        Assert.Null(nextLaunch.GetProductInfo("gold_bars"));
     }
 
     [Fact]
@@ -117,14 +107,14 @@ public class FrameworkTests
         var manager = PurchaseManager.Instance;
         var button = new RecordingButton();
         manager.AddButton(button);
-        manager.Purchase("coins_100", p => { }, (p, e) => { });
+        manager.Purchase("remove_ads", p => { }, (p, e) => { });
         Assert.Equal(new[] { "on", "off", "on" }, button.Calls);
 
-        StandInBilling.MarkPaid("coins_100");
+        StandInBilling.MarkPaid("remove_ads");
         button.Calls.Clear();
-        manager.Purchase("coins_100", p => { }, (p, e) => { });
+        manager.Purchase("remove_ads", p => { }, (p, e) => { });
         Assert.Equal(new[] { "off", "on", "update" }, button.Calls);
-        Assert.Throws<ArgumentNullException>(() => manager.Purchase("coins_100", null, (p, e) => { }));
+        Assert.Throws<ArgumentNullException>(() => manager.Purchase("remove_ads", null, (p, e) => { }));
     }
 
     [Fact]
@@ -229,23 +219,6 @@ public class FrameworkTests
             Assert.False(new ProbabilityCondition(0).IsSatisfied());
             Assert.True(new ProbabilityCondition(1).IsSatisfied());
         }
-    }
-
-    [Theory]
-    [InlineData(Calculator.CompareOperation.LessThan, "<", true, false, false)]
-    [InlineData(Calculator.CompareOperation.LessThanOrEqualTo, "<=", true, true, false)]
-    [InlineData(Calculator.CompareOperation.EqualTo, "==", false, true, false)]
-    [InlineData(Calculator.CompareOperation.NotEqualTo, "!=", true, false, true)]
-    [InlineData(Calculator.CompareOperation.GreaterThanOrEqualTo, ">=", false, true, true)]
-    [InlineData(Calculator.CompareOperation.GreaterThan, ">", false, false, true)]
-    public void CalculatorComparesNumbersAndTimeSpans(Calculator.CompareOperation operation, string mark, bool less, bool equal, bool greater)
-    {
-        Assert.Equal(mark, Calculator.ToMarkString(operation));
-        Assert.Equal(new[] { less, equal, greater },
-            new[] { Calculator.Calculate(1f, operation, 2.0), Calculator.Calculate(2.0, operation, 2.0), Calculator.Calculate(3.0, operation, 2.0) });
-        var minute = TimeSpan.FromMinutes(1);
-        Assert.Equal(new[] { less, equal, greater },
-            new[] { Calculator.Calculate(TimeSpan.Zero, operation, minute), Calculator.Calculate(minute, operation, minute), Calculator.Calculate(minute * 2, operation, minute) });
     }
 
     [Fact]

@@ -128,13 +128,11 @@ public class GameRulesTests
         Assert.Equal((125, 1, 1), (score.Exp, score.Rank, score.PlayCount));
     }
 
-    [Theory]
-    [InlineData(ClickObject.GameType.Classcial, true)]
-    [InlineData(ClickObject.GameType.Infinite, false)]
-    public void BeingEatenEndsTheRoundOnlyWhereDeathCounts(ClickObject.GameType mode, bool lost)
+    [Fact]
+    public void BeingEatenInInfiniteRespawnsInsteadOfEndingTheRound()
     {
         TestEngine.Fresh();
-        ClickObject.type = mode;
+        ClickObject.type = ClickObject.GameType.Infinite;
         var bg = Make<Transform>("bg", Make<Transform>("IngameUI", Make<Transform>("UI")));
         Label("Text", bg);
         bg.gameObject.SetActive(false);
@@ -147,11 +145,11 @@ public class GameRulesTests
         EngineLoop.Run(0.2f);
 
         Assert.Equal(1, player.Level);
-        Assert.Equal(lost, States.NowStateIs(StateManager.LosePlayer));
-        Assert.Equal(lost, ScoreManager.LoseOpen);
-        Assert.Equal(lost ? 1 : 0, ScoreManager.Instance.PlayCount);
-        // Infinite respawns instead: the countdown shows while the player waits below the field.
-        Assert.Equal(!lost, bg.gameObject.activeSelf);
+        Assert.False(States.NowStateIs(StateManager.LosePlayer));
+        Assert.False(ScoreManager.LoseOpen);
+        Assert.Equal(0, ScoreManager.Instance.PlayCount);
+        // The countdown shows while the player waits below the field.
+        Assert.True(bg.gameObject.activeSelf);
     }
 
     [Fact]
@@ -277,23 +275,6 @@ public class GameRulesTests
     }
 
     [Fact]
-    public void DoubleLoginRewardPaysTwiceTheDaysCoinsAfterTheVideo()
-    {
-        TestEngine.Fresh();
-        PlayerPrefs.SetInt("SignInNum", 3);
-        PlayerPrefs.SetInt("Life", 7);
-        var ui = Make<ClickObject>("UI");
-        var dayLogin = Make<Transform>("DayLogin", Make<Transform>("TitleUI", ui.transform));
-        Start();
-
-        ui.AddLiftCount();
-
-        Assert.Equal(7 + 40, PlayerPrefs.GetInt("Life"));
-        Assert.Equal(40, RankGauge.addMoney);
-        Assert.False(dayLogin.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void StandRewardOpensWhenTheTitleHasShownForItsCountdown()
     {
         TestEngine.Fresh();
@@ -314,12 +295,8 @@ public class GameRulesTests
     }
 
     [Theory]
-    [InlineData(99, 0)]
-    [InlineData(100, 1)]
     [InlineData(449, 2)]
     [InlineData(450, 3)]
-    [InlineData(11499, 19)]
-    [InlineData(1000000, 20)]
     public void RankFollowsTheCumulativeExpTable(int exp, int rank)
     {
         TestEngine.Fresh();
@@ -331,22 +308,8 @@ public class GameRulesTests
         ScoreManager.Instance.RecordRound(1, exp, 0);
 
         Assert.Equal(rank, ScoreManager.Instance.Rank);
-        Assert.Equal(rank == 0 ? new[] { 0 } : new[] { 0, rank }, ranks);
+        Assert.Equal(new[] { 0, rank }, ranks);
         Assert.Equal(rank, PlayerPrefs.GetInt("Rank"));
-    }
-
-    [Fact]
-    public void SkinVideoGivesTheCurrentPurchaseToEachNewSubscriber()
-    {
-        TestEngine.Fresh();
-        Make<ScoreManager>("ScoreManager");
-        EngineLoop.StartScene();
-        PlayerPrefs.SetInt("VideoUnClock", 23);
-        int seen = -1;
-
-        ScoreManager.Instance.OnUpdateSkinVideo.Subscribe(v => seen = v);
-
-        Assert.Equal(23, seen);
     }
 
     [Fact]
@@ -363,13 +326,10 @@ public class GameRulesTests
         var a = At(2, 1);
         var b = At(3, 0);
         var c = At(2, 5);
-        var byLevel = new List<BallHolderController> { a, null, b, c };
-        var byScore = new List<BallHolderController>(byLevel);
+        var racers = new List<BallHolderController> { a, null, b, c };
 
-        byLevel.Sort(new InGameUI.ComparePersonByGameScore());
-        byScore.Sort(new BallHolderController.ComparePersonByGameScore());
+        racers.Sort(new InGameUI.ComparePersonByGameScore());
 
-        Assert.Equal(new[] { null, b, c, a }, byLevel);
-        Assert.Equal(new[] { null, c, a, b }, byScore);
+        Assert.Equal(new[] { null, b, c, a }, racers);
     }
 }

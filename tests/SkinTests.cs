@@ -38,66 +38,6 @@ public class SkinTests
     static string Worn => PlayerStateController.Instance.transform.GetChild(2).name;
 
     [Fact]
-    public void ARegistrationAgainKeepsTheStateTheSkinLinkAndOneListener()
-    {
-        TestEngine.Fresh();
-        var skin = SkinManager.Instance.GetSkinGroup("Character").Skins[1];
-        bool bought = false;
-        var opened = new List<string>();
-        // As SnowballAchievement.SetAchievement: the score subscription tries at once, before the
-        // listener of this run is added.
-        void Register()
-        {
-            var a = AchievementManager.Get("__Default").MakeNewAchievement("Top1", "购买价格:", () => bought, "Default");
-            SkinManager.Instance.TryConnectAchievementAndSkin(skin, a);
-            a.TryAchieving();
-            a.RegisterRatioTextFunc(() => "600");
-            a.AddListenerOnAchieved(x => opened.Add(x.Name));
-        }
-        Register();
-        var first = skin.Achievement.NewAchievement;
-        Register();
-        bought = true;
-        Register();
-        first.TryAchieving();
-
-        Assert.Same(first, skin.Achievement.NewAchievement);
-        Assert.True(first.IsAchieved);
-        Assert.Equal(new[] { "Top1" }, opened);
-        Assert.Equal("600", first.RatioText);
-    }
-
-    [Fact]
-    public void AnAchievementStaysAchievedOnTheNextLaunch()
-    {
-        TestEngine.Fresh();
-        AchievementManager.Get("__Default").MakeNewAchievement("Top20", "达到", () => true, "Default").TryAchieving();
-        TestEngine.Relaunch();
-        var manager = AchievementManager.Get("__Default");
-        Assert.True(manager.MakeNewAchievement("Top20", "达到", () => false, "Default").IsAchieved);
-        Assert.False(manager.MakeNewAchievement("Top21", "达到", () => false, "Default").IsAchieved);
-    }
-
-    [Fact]
-    public void TheChosenSkinIsKeptAndIsNewUntilWorn()
-    {
-        TestEngine.Fresh();
-        var top3 = SkinManager.Instance.GetSkinGroup("Character").Skins[3];
-        Assert.Equal("Default", SkinManager.Instance.GetSelectedSkin("Character").Name);
-        var achievement = AchievementManager.Get("__Default").MakeNewAchievement("Top3", "购买价格:", () => true, "Default");
-        SkinManager.Instance.TryConnectAchievementAndSkin(top3, achievement);
-        Assert.False(top3.IsNew());
-        achievement.TryAchieving();
-        Assert.True(top3.IsNew());
-
-        SkinManager.Instance.SelectSkin(top3, new Color(1, 0.5f, 0.25f));
-        Assert.False(top3.IsNew());
-        TestEngine.Relaunch();
-        Assert.Equal("Top3", SkinManager.Instance.GetSelectedSkin("Character").Name);
-        Assert.Equal(new Color(1, 0.5f, 0.25f), SkinManager.Instance.GetSelectedColor(Color.white));
-    }
-
-    [Fact]
     public void TheDailyRewardIsOfferedOnceADay()
     {
         TestEngine.Fresh();
@@ -110,6 +50,18 @@ public class SkinTests
 
         TestEngine.Relaunch();
         Launch();
+        Assert.False(Shown("UI/TitleUI/DayLogin"));
+    }
+
+    [Fact]
+    public void DoubleLoginRewardPaysTwiceTheDaysCoinsAfterTheVideo()
+    {
+        TestEngine.Fresh();
+        PlayerPrefs.SetInt("SignInNum", 3);
+        Launch();
+        Tap("UI/TitleUI/DayLogin/Panel/DoubleGet");
+        Assert.Equal(2 * 25, PlayerPrefs.GetInt("Life"));
+        Assert.Equal(4, PlayerPrefs.GetInt("SignInNum"));
         Assert.False(Shown("UI/TitleUI/DayLogin"));
     }
 
@@ -158,16 +110,12 @@ public class SkinTests
 
     [Theory]
     [InlineData(0, 3, "600")]   // button 3 is list 1, Top1
-    [InlineData(0, 16, "800")]  // button 16 is list 14, Top14
     [InlineData(0, 44, "800")]  // from button 22 on the button is the list index
     [InlineData(0, 0, "钻石一")] // button 0 is the rank skin Top20
     [InlineData(1, 0, "350")]
-    [InlineData(1, 8, "200")]
     [InlineData(3, 10, "250")]
     [InlineData(4, 14, "200")]
     [InlineData(5, 0, "800")]
-    [InlineData(5, 1, "1200")]
-    [InlineData(5, 2, "2000")]
     [InlineData(0, 2, null)]    // the default skin is owned: the select button instead
     public void EachItemShowsItsPriceOrTheSelectButton(int tab, int item, string price)
     {

@@ -1,20 +1,12 @@
 namespace PolyShared
 {
     /// <summary>
-    /// An AI behaviour chosen by AIInputWrapper.ChangeAI; it keeps the wrapper, the character it
-    /// drives and the ground layer mask.
+    /// An AI behaviour chosen by AIInputWrapper.ChangeAI; none of them steers here, AIInputWrapper does.
     /// </summary>
     public class AIControllerRandomWalk
     {
-        protected AIInputWrapper wrapper;
-        protected BallHolderController character;
-        protected int layerMask;
-
         public void Init(AIInputWrapper wrapper, BallHolderController character, int layerMask)
         {
-            this.wrapper = wrapper;
-            this.character = character;
-            this.layerMask = layerMask;
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Instantiate copy (Unity is not available here): game fields as Unity serializes
 // them ([Serializable] classes, arrays, List<T> deep), stand-ins' fields all but [NonSerialized] ones;
-// references into the copied hierarchy (delegate targets too) re-pointed at the copies.
+// references into the copied hierarchy re-pointed at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,7 +48,6 @@ namespace UnityEngine
 
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
-            (src as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             for (var type = src.GetType(); type != typeof(Object) && type != typeof(object); type = type.BaseType)
             {
                 bool all = type.Assembly == Stubs;
@@ -61,7 +60,6 @@ namespace UnityEngine
                     if (v != Skip) f.SetValue(dst, v);
                 }
             }
-            (dst as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         static object Copy(object v, Dictionary<object, object> map, bool all)
@@ -71,7 +69,6 @@ namespace UnityEngine
                 case null: return null;
                 case string _: return v;
                 case Object o: return map.TryGetValue(o, out var m) ? m : o;
-                case Delegate d: return Rebind(d, map);
                 case Array a:
                     var arr = (Array)a.Clone();
                     for (int i = 0; i < a.Length; i++) arr.SetValue(Filter(Copy(a.GetValue(i), map, all)), i);
@@ -93,14 +90,5 @@ namespace UnityEngine
         }
 
         static object Filter(object v) => v == Skip ? null : v;
-
-        static Delegate Rebind(Delegate d, Dictionary<object, object> map)
-        {
-            Delegate result = null;
-            foreach (var one in d.GetInvocationList())
-                result = Delegate.Combine(result, one.Target != null && map.TryGetValue(one.Target, out var t)
-                    ? Delegate.CreateDelegate(one.GetType(), t, one.Method) : one);
-            return result;
-        }
     }
 }

@@ -42,12 +42,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            Data.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             var path = Path.GetFullPath(FilePath);

@@ -44,8 +44,6 @@ namespace UnityEngine
 
         static bool Touch(Collider a, Collider b)
         {
-            if (b is SphereCollider s) return (a.ClosestPoint(s.WorldCenter) - s.WorldCenter).magnitude <= s.WorldRadius + Eps;
-            if (a is SphereCollider) return Touch(b, a);
             return Overlap(a.bounds, b.bounds, Eps);
         }
 

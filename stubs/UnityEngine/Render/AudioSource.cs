@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.AudioSource (Unity is not available here): remembers volume and whether it plays; no sound.
+// Stand-in for UnityEngine.AudioSource (Unity is not available here): remembers its volume; no sound.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
         public float volume { get; set; } = 1;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 }

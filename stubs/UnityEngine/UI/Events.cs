@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events (UnityEvent with 0-2 arguments, UnityAction): runtime listeners only.
-// Instantiate copies an event as a new one of the same type with the listener list (Cloner re-points targets).
+// Instantiate copies an event without its listeners, as Unity does with runtime ones.
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +12,7 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        private List<Delegate> calls = new List<Delegate>();
+        [NonSerialized] private List<Delegate> calls = new List<Delegate>();
 
         protected void Add(Delegate call) => calls.Add(call);
         protected Delegate[] Calls => calls.ToArray();

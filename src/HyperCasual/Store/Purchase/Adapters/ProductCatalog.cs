@@ -11,7 +11,6 @@ namespace HyperCasual.Store.Purchase.Adapters
         public static readonly Dictionary<string, ProductType> Products = new Dictionary<string, ProductType>
         {
             { "remove_ads", ProductType.NonConsumable },
-            { "coins_100", ProductType.Consumable },
         };
     }
 }
