@@ -25,7 +25,8 @@ static class Program
             return 2;
         }
         build();
-        EngineLoop.StartScene();
+        // The framework's example is an app of its own: the game's load-time methods are not in it.
+        EngineLoop.StartScene(args[0] == "widgets" ? new[] { typeof(HyperCasual.User.UserDataManager) } : Type.EmptyTypes);
         EngineLoop.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -67,7 +68,7 @@ static class Program
                 field.onEndEdit.Invoke(field.text);
                 break;
             case "slide": Object(words[1]).GetComponent<Slider>().value = Number(words[2]); break;
-            case "menu": Menu(Object(words[1]), string.Join(" ", words.Skip(2))); break;
+            case "menu": Menu(EngineLoop.Find(words[1])?.GetComponents<Component>() ?? Settings(words[1]), string.Join(" ", words.Skip(2))); break;
             default: throw new ArgumentException("unknown command: " + words[0]);
         }
         EngineLoop.Frame();
@@ -77,10 +78,18 @@ static class Program
 
     static GameObject Object(string path) => EngineLoop.Find(path) ?? throw new ArgumentException("no object at " + path);
 
-    // The editor's context-menu item: a method of a component on the object, by [ContextMenu] name or method name.
-    static void Menu(GameObject target, string item)
+    // A settings asset (a SettingsObject) named by its type; in the editor it carries its own context menu.
+    static object[] Settings(string name)
     {
-        foreach (var component in target.GetComponents<Component>())
+        var type = typeof(HyperCasual.SettingsObject<>).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && t.BaseType is { IsGenericType: true } b
+            && b.GetGenericTypeDefinition() == typeof(HyperCasual.SettingsObject<>)) ?? throw new ArgumentException("no object or settings asset " + name);
+        return new[] { type.BaseType.GetProperty("Instance").GetValue(null) };
+    }
+
+    // The editor's context-menu item: a method of a component on the object or of the settings asset, by [ContextMenu] name or method name.
+    static void Menu(object[] targets, string item)
+    {
+        foreach (var component in targets)
         {
             foreach (var method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {

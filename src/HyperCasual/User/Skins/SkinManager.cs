@@ -36,11 +36,6 @@ namespace HyperCasual.User
         [RuntimeInitializeOnLoadMethod]
         private static void WearSelectedSkin()
         {
-            // A scene without the player (the framework's example) has nothing to dress.
-            if (PlayerStateController.Instance == null)
-            {
-                return;
-            }
             var skin = Instance.GetSelectedSkin("Character");
             Instance.ChangeSkin(Instantiate(((SkinData)skin.Obj).SkinPrefab), Instance.GetSelectedColor(Color.white));
         }
