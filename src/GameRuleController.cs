@@ -4,8 +4,9 @@ using UniRx;
 using UnityEngine;
 
 /// <summary>
-/// The round's rules: the rivals of the match, the racers' start, losing by death, and the
-/// record of the round's end. During a round the racers are its children after the two fixed ones.
+/// The round's rules: the rivals of the match, the racers' start on a full field, losing by death,
+/// winning as the last one left, and the record of the round's end. During a round the racers are
+/// its children after the two fixed ones (the field and the misc objects).
 /// </summary>
 public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
 {
@@ -21,7 +22,13 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
     [SerializeField]
     float startRadius = 10f;
 
+    /// <summary>The field's props; each round starts with a fresh copy of them.</summary>
+    [SerializeField]
+    GameObject propsPrefab;
+
+    GameObject props;
     float roundTime;
+    int reachedLevel;
 
     public List<BallHolderController> ActiveEnemies => rivals;
 
@@ -33,6 +40,8 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
             {
                 rival.PlayerName = "玩家" + Random.Range(1, 1000);
                 rival.Rank = ScoreManager.Instance.Rank;
+                // Rivals rest in the lineup until the countdown, as the player does.
+                rival.GetComponent<Rigidbody>().isKinematic = true;
             }
         });
 
@@ -49,6 +58,10 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
                 roundTime = InGameUI.Instance.timeCutDown;
             }
             InGameUI.Instance.timeCutDown = roundTime;
+            // The props eaten in the last round come back.
+            Destroy(props);
+            props = Instantiate(propsPrefab, transform.GetChild(0));
+            reachedLevel = 1;
             for (int i = 0; i < rivals.Count; i++)
             {
                 var rival = rivals[i];
@@ -58,10 +71,40 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
                 float angle = (i + 1) * Mathf.PI * 2 / (rivals.Count + 1);
                 rival.transform.position = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * startRadius;
                 rival.save = false;
-                rival.GetComponent<AIInputWrapper>().enabled = true;
+                rival.GetComponent<Rigidbody>().isKinematic = false;
                 rival.GetComponent<BoxCollider>().enabled = true;
             }
         });
+
+        StateManager.Game.OnStart.Subscribe(_ =>
+        {
+            foreach (var rival in rivals)
+            {
+                rival.GetComponent<AIInputWrapper>().enabled = true;
+            }
+        });
+
+        // The round's kills and the player's best level so far (an eaten player drops to level 1).
+        Observable.Merge(StateManager.CountDown.OnFixedUpdate, StateManager.Game.OnFixedUpdate).Subscribe(_ =>
+        {
+            reachedLevel = Mathf.Max(reachedLevel, player.Level);
+            ScoreManager.Instance.UpdateKillPerOneGame(player.killCount);
+        });
+
+        foreach (var rival in rivals)
+        {
+            // An eaten rival leaves play; the player left alone wins the round.
+            rival.OnDead += () =>
+            {
+                rival.gameObject.SetActive(false);
+                if (!rivals.Exists(r => r.gameObject.activeSelf) && StateManager.Instance.NowStateIs(StateManager.Game))
+                {
+                    SuccessUI.SuccessOpem = true;
+                    GameObject.Find("UI").transform.Find("SuccessUI").gameObject.SetActive(true);
+                    StateManager.Instance.ShiftTo(StateManager.Success);
+                }
+            };
+        }
 
         player.OnDead += () =>
         {
@@ -74,9 +117,10 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
 
         Observable.Merge(StateManager.LosePlayer.OnStart, StateManager.Success.OnStart).Subscribe(_ =>
         {
-            var racers = new List<BallHolderController>(rivals) { player };
-            racers.Sort(new InGameUI.ComparePersonByGameScore());
-            ScoreManager.Instance.RecordRound(racers.IndexOf(player) + 1, player.Level * 10, player.killCount);
+            // An eaten player places behind every rival still in play; else the ranking places it.
+            var ranking = new InGameUI.ComparePersonByGameScore();
+            int place = 1 + rivals.FindAll(r => r.gameObject.activeSelf && (player.isDead || ranking.Compare(r, player) < 0)).Count;
+            ScoreManager.Instance.RecordRound(place, Mathf.Max(reachedLevel, player.Level) * 10, player.killCount);
         });
     }
 

@@ -67,6 +67,12 @@ public class ScoreManager : SingletonMonoBehaviour<ScoreManager>
         PlayerPrefs.SetInt("PlayCount", PlayCount);
         PlayerPrefs.SetInt("Rank", newRank);
         rank.Value = newRank;
+        UpdateKillPerOneGame(kills);
+    }
+
+    /// <summary>The player's kills in the round so far.</summary>
+    public void UpdateKillPerOneGame(int kills)
+    {
         killPerOneGame.Value = kills;
     }
 }

@@ -2,7 +2,7 @@ using UniRx;
 using UnityEngine;
 
 /// <summary>
-/// The panel of a won Infinite round; InGameUI opens it and the result closes it.
+/// The panel of a won round; InGameUI or GameRuleController opens it and the result closes it.
 /// </summary>
 public class SuccessUI : MonoBehaviour
 {

@@ -19,7 +19,7 @@ public class FrameworkTests
     static void StartWidgets()
     {
         WidgetsScene.Build();
-        EngineLoop.StartScene();
+        EngineLoop.StartScene(typeof(HyperCasual.User.UserDataManager));
         EngineLoop.Frame();
     }
 

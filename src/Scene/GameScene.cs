@@ -32,7 +32,7 @@ public static partial class GameScene
         Set(managers.AddComponent<RankIcons>(), "rankIcons", rankIcons);
 
         var rules = Make("GameRuleController").AddComponent<GameRuleController>();
-        var misc = Arena(rules.transform);
+        var misc = Arena(rules);
         var player = Player(rules.transform);
         var rivals = new List<BallHolderController>();
         for (int i = 1; i < PlayerNum; i++)
@@ -110,18 +110,20 @@ public static partial class GameScene
     }
 
     /// <summary>
-    /// The field (ground on layer FieldCollider, props, walls at its edge) and the Day misc objects:
-    /// GameRuleController's two fixed children.
+    /// The field (ground on layer FieldCollider, walls at its edge; the props are a prefab that each
+    /// round puts on it) and the Day misc objects: GameRuleController's two fixed children.
     /// </summary>
-    static GameObject Arena(Transform rules)
+    static GameObject Arena(GameRuleController rules)
     {
-        var field = Make("Field", rules).transform;
+        var field = Make("Field", rules.transform).transform;
         var ground = Make("Ground", field);
         ground.layer = LayerMask.NameToLayer("FieldCollider");
         var box = ground.AddComponent<BoxCollider>();
         box.size = new Vector3(44, 1, 44);
         box.center = new Vector3(0, -0.5f, 0);
 
+        var props = Make("Props", Prefabs.Shelf).transform;
+        Set(rules, "propsPrefab", props.gameObject);
         var snow = new[] { null, Prefabs.Mat("Prop1"), Prefabs.Mat("Prop2"), Prefabs.Mat("Prop3") };
         for (int x = -16; x <= 16; x += 4)
         {
@@ -133,21 +135,22 @@ public static partial class GameScene
                 }
                 int lvl = Math.Max(1, Math.Max(Math.Abs(x), Math.Abs(z)) / 4 - 1);
                 float size = 0.3f + 0.1f * lvl;
-                var prop = Block("Prop", field, "Prop", new Vector3(x, size / 2, z), Vector3.one * size, snow[lvl]);
+                var prop = Block("Prop", props, "Prop", new Vector3(x, size / 2, z), Vector3.one * size, snow[lvl]);
                 prop.GetComponent<BoxCollider>().isTrigger = true;
                 prop.AddComponent<AddRightUseG>().lvl = lvl;
             }
         }
         var ice = Prefabs.Mat("Wall");
+        // The walls along z reach over the corners, so nothing slips out between two walls.
         for (int k = -2; k <= 2; k++)
         {
             foreach (var side in new[] { -20, 20 })
             {
-                Block("Wall", field, "Qiang", new Vector3(k * 8, 1, side), new Vector3(8, 2, 1), ice).AddComponent<ShowMesh>();
+                Block("Wall", field, "Qiang", new Vector3(k * 8, 1, side), new Vector3(9, 2, 1), ice).AddComponent<ShowMesh>();
                 Block("Wall", field, "Qiang", new Vector3(side, 1, k * 8), new Vector3(1, 2, 8), ice).AddComponent<ShowMesh>();
             }
         }
-        return Make("Misc", rules);
+        return Make("Misc", rules.transform);
     }
 
     static GameObject Block(string name, Transform parent, string tag, Vector3 position, Vector3 scale, Material material)

@@ -73,9 +73,10 @@ public static partial class GameScene
         scaleUp.gameObject.SetActive(false);
         Set(inGame, "scaleUpText", scaleUp);
         var rows = Ui("ShowRank", Ui("Frame", Ui("RankBoard", t).transform).transform);
-        for (int i = 0; i < 4; i++)
+        // One row a racer, as InGameUI walks them; it shows the top three and the player's own place in row 4.
+        for (int i = 0; i < PlayerNum; i++)
         {
-            var row = Ui("Row" + (i + 1), rows.transform).transform;
+            var row = Ui("Row" + (i + 1), rows.transform, i < 4).transform;
             Label("PaiMing", row, "第" + (i + 1));
             Label("Name", row);
             Label("score", row);

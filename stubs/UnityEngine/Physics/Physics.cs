@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Physics (Unity is not available here): queries against the colliders of active objects,
-// and a fixed step with gravity onto ground colliders, bodies pushed out of static ones, and OnCollisionEnter when solid
-// colliders start to touch.
+// and a fixed step with gravity onto ground colliders, bodies pushed out of static ones and apart from each other, and
+// OnCollisionEnter when solid colliders start to touch.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -56,6 +56,7 @@ namespace UnityEngine
             var solid = Colliders(-1).Where(c => !c.isTrigger).ToList();
             var bodies = solid.Select(c => c.attachedRigidbody).ToList();
             foreach (var rb in rigidbodies.Where(r => !r.isKinematic && r.gameObject.activeInHierarchy).ToList()) Fall(rb, solid, bodies);
+            Separate(solid, bodies);
 
             var now = new HashSet<(Collider, Collider)>();
             var started = new List<(Collider, Collider)>();
@@ -125,6 +126,23 @@ namespace UnityEngine
                 }
             }
             rb.settled = rb.transform.position;
+        }
+
+        // Two moving bodies that overlap are pushed apart, half each, along the shorter horizontal way, as the solver would.
+        static void Separate(List<Collider> solid, List<Rigidbody> bodies)
+        {
+            for (int i = 0; i < solid.Count; i++)
+                for (int j = i + 1; j < solid.Count; j++)
+                {
+                    if (!Moving(bodies[i]) || !Moving(bodies[j]) || bodies[i] == bodies[j]) continue;
+                    Bounds a = solid[i].bounds, b = solid[j].bounds;
+                    if (!Overlap(a, b, -Eps)) continue;
+                    float sx = a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x;
+                    float sz = a.center.z < b.center.z ? b.min.z - a.max.z : b.max.z - a.min.z;
+                    var push = (Mathf.Abs(sx) < Mathf.Abs(sz) ? new Vector3(sx, 0, 0) : new Vector3(0, 0, sz)) / 2;
+                    bodies[i].transform.position += push;
+                    bodies[j].transform.position -= push;
+                }
         }
 
         static void Enter(Collider self, Collider other)
