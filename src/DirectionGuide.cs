@@ -29,8 +29,9 @@ public class DirectionGuide : MonoBehaviour
         }
         Vector3 point = camera.WorldToScreenPoint(racer.transform.position);
         bool onScreen = point.z > 0 && point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height;
-        gameObject.SetActive(!onScreen);
-        if (onScreen)
+        // A rival that has left play gets no arrow.
+        gameObject.SetActive(!onScreen && racer.gameObject.activeSelf);
+        if (!gameObject.activeSelf)
         {
             return;
         }

@@ -24,6 +24,8 @@ public class NameAnchor : MonoBehaviour
 
     public void Show()
     {
+        // A racer that has left play has no name on screen.
+        gameObject.SetActive(player.gameObject.activeSelf);
         // The head rises with the racer's scale.
         transform.position = Camera.WorldToScreenPoint(player.transform.position + Vector3.up * height * player.transform.localScale.y);
     }

@@ -102,6 +102,10 @@ public class SceneTests
             rival.transform.position = player.transform.position;
             EngineLoop.Run(0.1f);
             Assert.False(rival.gameObject.activeSelf);
+            foreach (Transform tag in EngineLoop.Find("UI/IngameUI").transform)
+            {
+                Assert.False(tag.gameObject.activeSelf && tag.Find("Name")?.GetComponent<Text>().text == rival.PlayerName);
+            }
             Assert.Equal("积分:" + 2 * i, kills.text);
         }
         Assert.True(EngineLoop.Find("UI/SuccessUI").activeSelf);
