@@ -102,10 +102,13 @@ public class SceneTests
             rival.transform.position = player.transform.position;
             EngineLoop.Run(0.1f);
             Assert.False(rival.gameObject.activeSelf);
+            // Name tags are shown for the player and the rivals still in play only.
+            int tags = 0;
             foreach (Transform tag in EngineLoop.Find("UI/IngameUI").transform)
             {
-                Assert.False(tag.gameObject.activeSelf && tag.Find("Name")?.GetComponent<Text>().text == rival.PlayerName);
+                tags += tag.gameObject.activeSelf && tag.GetComponent<NameAnchor>() != null ? 1 : 0;
             }
+            Assert.Equal(1 + GameRuleController.Instance.ActiveEnemies.FindAll(r => r.gameObject.activeSelf).Count, tags);
             Assert.Equal("积分:" + 2 * i, kills.text);
         }
         Assert.True(EngineLoop.Find("UI/SuccessUI").activeSelf);
