@@ -11,22 +11,23 @@ using UnityEngine.UI;
 // takes typed commands (one a line, `#` starts a comment) as a player's taps and swipes.
 static class Program
 {
-    static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
+    // Each scene, and the types whose load-time methods its app holds (none named: all of them). The
+    // framework's example is an app of its own: the game's load-time methods are not in it.
+    static readonly Dictionary<string, (Action build, Type[] app)> Scenes = new Dictionary<string, (Action, Type[])>
     {
-        ["game"] = GameScene.Build,
-        ["widgets"] = WidgetsScene.Build,
+        ["game"] = (GameScene.Build, Type.EmptyTypes),
+        ["widgets"] = (WidgetsScene.Build, new[] { typeof(HyperCasual.User.UserDataManager) }),
     };
 
     static int Main(string[] args)
     {
-        if (args.Length != 1 || !Scenes.TryGetValue(args[0], out var build))
+        if (args.Length != 1 || !Scenes.TryGetValue(args[0], out var scene))
         {
             Console.Error.WriteLine("usage: Host SCENE  (scenes: " + string.Join(", ", Scenes.Keys) + ")");
             return 2;
         }
-        build();
-        // The framework's example is an app of its own: the game's load-time methods are not in it.
-        EngineLoop.StartScene(args[0] == "widgets" ? new[] { typeof(HyperCasual.User.UserDataManager) } : Type.EmptyTypes);
+        scene.build();
+        EngineLoop.StartScene(scene.app);
         EngineLoop.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)

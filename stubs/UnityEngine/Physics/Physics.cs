@@ -119,13 +119,18 @@ namespace UnityEngine
                 {
                     var b = c.bounds;
                     if (!Overlap(b, g, -Eps)) continue;
-                    var was = b.center - moved;
-                    float sx = was.x < g.center.x ? g.min.x - b.max.x : g.max.x - b.min.x;
-                    float sz = was.z < g.center.z ? g.min.z - b.max.z : g.max.z - b.min.z;
-                    rb.transform.position += Mathf.Abs(sx) < Mathf.Abs(sz) ? new Vector3(sx, 0, 0) : new Vector3(0, 0, sz);
+                    rb.transform.position += Out(b, g, b.center - moved);
                 }
             }
             rb.settled = rb.transform.position;
+        }
+
+        // The shorter horizontal move that takes box b out of box g, to the side of g that the point from is on.
+        static Vector3 Out(Bounds b, Bounds g, Vector3 from)
+        {
+            float sx = from.x < g.center.x ? g.min.x - b.max.x : g.max.x - b.min.x;
+            float sz = from.z < g.center.z ? g.min.z - b.max.z : g.max.z - b.min.z;
+            return Mathf.Abs(sx) < Mathf.Abs(sz) ? new Vector3(sx, 0, 0) : new Vector3(0, 0, sz);
         }
 
         // Two moving bodies that overlap are pushed apart, half each, along the shorter horizontal way, as the solver would.
@@ -137,9 +142,7 @@ namespace UnityEngine
                     if (!Moving(bodies[i]) || !Moving(bodies[j]) || bodies[i] == bodies[j]) continue;
                     Bounds a = solid[i].bounds, b = solid[j].bounds;
                     if (!Overlap(a, b, -Eps)) continue;
-                    float sx = a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x;
-                    float sz = a.center.z < b.center.z ? b.min.z - a.max.z : b.max.z - a.min.z;
-                    var push = (Mathf.Abs(sx) < Mathf.Abs(sz) ? new Vector3(sx, 0, 0) : new Vector3(0, 0, sz)) / 2;
+                    var push = Out(a, b, a.center) / 2;
                     bodies[i].transform.position += push;
                     bodies[j].transform.position -= push;
                 }
