@@ -62,13 +62,16 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
             Destroy(props);
             props = Instantiate(propsPrefab, transform.GetChild(0));
             reachedLevel = 1;
+            // The start ring is turned by a random angle each round: square to the field, it would start rivals as mirror
+            // images that go for the same props and then run into each other.
+            float turn = Random.value * Mathf.PI * 2;
             for (int i = 0; i < rivals.Count; i++)
             {
                 var rival = rivals[i];
                 rival.transform.SetParent(transform);
                 rival.gameObject.SetActive(true);
                 rival.initAttitude();
-                float angle = (i + 1) * Mathf.PI * 2 / (rivals.Count + 1);
+                float angle = turn + (i + 1) * Mathf.PI * 2 / (rivals.Count + 1);
                 rival.transform.position = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle)) * startRadius;
                 rival.save = false;
                 rival.GetComponent<Rigidbody>().isKinematic = false;

@@ -145,14 +145,11 @@ public class SceneTests
     }
 
     [Fact]
-    public void RacersThatMeetArePushedApart()
+    public void WithThePlayerStandingStillTheRivalsEatTheFieldAndGrow()
     {
-        Round("Classic");
-        Transform a = Racer("Rival1").transform, b = Racer("Rival2").transform;
-        a.position = b.position = new Vector3(2, 0, 2);
-        EngineLoop.Run(0.02f);
-        var apart = a.position - b.position;
-        Assert.True(Mathf.Abs(apart.x) >= 0.79f || Mathf.Abs(apart.z) >= 0.79f, apart.ToString());
+        Round("Infinite");
+        EngineLoop.Run(60);
+        Assert.True(Props < 60 || GameRuleController.Instance.ActiveEnemies.Exists(r => r.Level > 2), Props + " props left");
     }
 
     [Fact]

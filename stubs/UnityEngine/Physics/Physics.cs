@@ -133,7 +133,9 @@ namespace UnityEngine
             return Mathf.Abs(sx) < Mathf.Abs(sz) ? new Vector3(sx, 0, 0) : new Vector3(0, 0, sz);
         }
 
-        // Two moving bodies that overlap are pushed apart, half each, along the shorter horizontal way, as the solver would.
+        // Two moving bodies that overlap are pushed apart, half each, by the shorter horizontal way out, along the line
+        // between their centres: two that press into each other almost head-on slide off each other, as round bodies
+        // would, rather than hold each other for ever.
         static void Separate(List<Collider> solid, List<Rigidbody> bodies)
         {
             for (int i = 0; i < solid.Count; i++)
@@ -143,6 +145,8 @@ namespace UnityEngine
                     Bounds a = solid[i].bounds, b = solid[j].bounds;
                     if (!Overlap(a, b, -Eps)) continue;
                     var push = Out(a, b, a.center) / 2;
+                    var line = new Vector3(a.center.x - b.center.x, 0, a.center.z - b.center.z).normalized;
+                    if (line != Vector3.zero) push = line * push.magnitude;
                     bodies[i].transform.position += push;
                     bodies[j].transform.position -= push;
                 }
