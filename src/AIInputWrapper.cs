@@ -74,7 +74,7 @@ Vector3 _forward = Vector3.forward;
         {  
             if(Wall!=null)
             {
-                point = point + (transform.position - Wall.transform.position);
+                point = transform.position + (transform.position - Enemy.transform.position) + (transform.position - Wall.transform.position);
                 gameObject.transform.LookAt(point);
                 transform.position = Vector3.MoveTowards(transform.position, point, 2*Time.deltaTime);
                 transform.GetChild(2).transform.GetChild(0).gameObject.GetComponent<Animator>().SetBool("Move",true); 

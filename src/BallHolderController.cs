@@ -422,10 +422,10 @@ public class BallHolderController : MonoBehaviour
         //移動量はすべて上方に流す
         Vector3 dir = input.Direction;
 
-        // Squares each axis but keeps its sign, so 0.5 becomes 0.25 and -0.5 becomes -0.25, giving
-        // finer control near the centre of the stick.
+        // Squares each axis of the ground plane but keeps its sign, so 0.5 becomes 0.25 and -0.5
+        // becomes -0.25, giving finer control near the centre of the stick.
         dir.x = Mathf.Abs(dir.x) * dir.x;
-        dir.y = Mathf.Abs(dir.y) * dir.y;
+        dir.z = Mathf.Abs(dir.z) * dir.z;
 
         if (dir.magnitude > 0f)
         {

@@ -82,10 +82,9 @@ public class CameraState : MonoBehaviour
 
             cameraRig.enabled = true;
             cameraRig.ChangeTarget(lastBlowPlayer.transform);
-            lastBlowPlayer.OnDead += () =>
-            {
-                cameraRig.enabled = false;
-            };
+            // Taken off first, so a rival holds one handler however often it is targeted.
+            lastBlowPlayer.OnDead -= StopKillCam;
+            lastBlowPlayer.OnDead += StopKillCam;
         });
     }
     /// <summary>
@@ -115,10 +114,21 @@ public class CameraState : MonoBehaviour
 
             cameraRig.enabled = true;
             cameraRig.ChangeTarget(lastBlowPlayer.transform);
-            lastBlowPlayer.OnDead += () =>
-            {
-                cameraRig.enabled = false;
-            };
+            // Taken off first, so a rival holds one handler however often it is targeted.
+            lastBlowPlayer.OnDead -= StopKillCam;
+            lastBlowPlayer.OnDead += StopKillCam;
+        }
+    }
+
+    /// <summary>
+    /// The kill-cam stops when its rival dies while the result is open; in a later round that
+    /// rival's death leaves the camera on the player.
+    /// </summary>
+    void StopKillCam()
+    {
+        if (ResultUI.ResultOpen)
+        {
+            cameraRig.enabled = false;
         }
     }
 

@@ -36,6 +36,7 @@ public class InGameUI : SingletonMonoBehaviour<InGameUI>
     List<DirectionGuide> dirGuideList = new List<DirectionGuide>();
 
     Vector3 scaleupTextDefPos;
+    Tween scaleUpTween;
     public static bool newReport;
     public static bool show;
 
@@ -227,16 +228,17 @@ public class InGameUI : SingletonMonoBehaviour<InGameUI>
 
         player.OnKillPlayer += (int count) => {
             // The popup is reset to its resting spot before each rise, so a kill during a running
-            // tween starts it over.
+            // tween starts it over; the earlier kill's rise or pending hide is cancelled.
+            scaleUpTween?.Kill();
             scaleUpText.transform.position = scaleupTextDefPos;
             scaleUpText.gameObject.SetActive(true);
             // The bonus is one more than the reported count: 2 shows "+3".
             scaleUpText.text = $"+{count + 1}";
-            scaleUpText.transform.
+            scaleUpTween = scaleUpText.transform.
                 DOMoveY(scaleupTextDefPos.y + 30, 0.2f).
                 SetEase(Ease.OutExpo).
                 OnComplete(() => {
-                    DOVirtual.DelayedCall(1f, () =>
+                    scaleUpTween = DOVirtual.DelayedCall(1f, () =>
                     {
                         scaleUpText.transform.position = scaleupTextDefPos;
                         scaleUpText.gameObject.SetActive(false);

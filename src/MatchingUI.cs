@@ -143,7 +143,7 @@ public class MatchingUI : MonoBehaviour
         matchingPlayerUIs[0].DOScaleY(1, 0.2f).SetEase(Ease.OutBack);
         matchingPlayerUIs[0].gameObject.SetActive(true);
         joinedPlayerNames[0].gameObject.SetActive(true);
-        for (int i = 1; i < matchingPlayerUIs.Count; i++)
+        for (int i = 1; i < Players.Count; i++)
         {
             // Squaring the random value biases the delay toward short, giving 0.01 to 1.41 s with
             // most arrivals quick.

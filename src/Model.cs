@@ -48,15 +48,18 @@ public class Model : MonoBehaviour
         transform.SetParent(controller.transform, false);
         controller.OnJumping += CastOffTrail;
         controller.OnLanding += ReactiveTrail;
-        // The OnDead and OnKillPlayer handlers are not removed on destroy, unlike the jump and
-        // landing handlers.
-        controller.OnDead += () => { CastOffTrail(Vector3.zero); };
+        // Every handler is removed on destroy, so a replaced model no longer acts for the controller.
+        System.Action onDead = () => { CastOffTrail(Vector3.zero); };
+        System.Action<int> onKillPlayer = null;
+        controller.OnDead += onDead;
         this.gameObject.OnDestroyAsObservable().Subscribe(_ =>
         {
             controller.OnJumping -= CastOffTrail;
             controller.OnLanding -= ReactiveTrail;
+            controller.OnDead -= onDead;
+            controller.OnKillPlayer -= onKillPlayer;
         });
-        controller.OnKillPlayer += (_) =>
+        controller.OnKillPlayer += onKillPlayer = (_) =>
         {
             foreach (var trail in trails)
             {

@@ -93,17 +93,18 @@ public class RankGauge : SingletonMonoBehaviour<RankGauge>
                 // fractional overshoot is never shown.
                 addMoney = 0;
                 nowMoney = PlayerPrefs.GetInt("Life");
+                MoneyText.text = ((int)nowMoney).ToString();
             }
         }
     }
 
     System.Collections.IEnumerator UpdateGauge(int nextExp) {
         // Each frame adds 40% of the current rank's span, so any rank takes about 2.5 seconds to
-        // fill; multiple rank-ups play one after another.
+        // fill; multiple rank-ups play one after another. The last step stops at the target.
         while(currentExp < nextExp) {
             var req = ScoreManager.totalRequireExp[rank];
             var prevReq = rank - 1 >= 0 ? ScoreManager.totalRequireExp[rank - 1] : 0;
-            currentExp += (Time.deltaTime * (req - prevReq) * 0.4f);
+            currentExp = Mathf.Min(currentExp + Time.deltaTime * (req - prevReq) * 0.4f, nextExp);
 
             // Only one rank-up per frame is handled; the next frame continues with the new span.
             if(currentExp >= req) {
@@ -126,7 +127,7 @@ public class RankGauge : SingletonMonoBehaviour<RankGauge>
             yield return null;
         }
 
-        // Snaps to the exact target because the per-frame steps overshoot it.
+        // Snaps to the target, also when it is below the exp shown.
         currentExp = nextExp;
 
         yield break;

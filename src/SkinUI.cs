@@ -242,6 +242,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             {
                 Addmoney = 0;
                 Nowmoney = PlayerPrefs.GetInt("Life");
+                money.text = ((int)Nowmoney).ToString();
             }
         }
         else if (Addmoney < 0)
@@ -255,6 +256,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             {
                 Addmoney = 0;
                 Nowmoney = PlayerPrefs.GetInt("Life");
+                money.text = ((int)Nowmoney).ToString();
             }
         }
     }
@@ -542,6 +544,8 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
     public void OnClickSelectSekinButton(int SkinIndex)
     {
         bool CanSelectSkin = true;
+        // Only a locked limited skin, clicked below, refuses the purchase.
+        canbuy = true;
         // When leaving an outfit, the preview is rebuilt from the model the player is wearing. All
         // pending prices are dropped.
         if (UseTao == true)
@@ -900,9 +904,9 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             {
                 if (showModel[i].activeSelf)
                 {
-                    // The face button index is used directly as an index into the swap material
-                    // list. Buttons must stay in the same order as that list.
-                    showModel[i].transform.GetChild(1).GetChild(1).GetComponent<Renderer>().material = showModel[i].transform.GetChild(1).GetChild(1).GetComponent<ExampleSwapMaterials>().materials[SkinIndex];
+                    // Face buttons 0 and 1 show swap materials 1 and 0, as the in-use marker maps them;
+                    // every later button shows the material with the same index.
+                    showModel[i].transform.GetChild(1).GetChild(1).GetComponent<Renderer>().material = showModel[i].transform.GetChild(1).GetChild(1).GetComponent<ExampleSwapMaterials>().materials[SkinIndex < 2 ? 1 - SkinIndex : SkinIndex];
                 }
             }
         }
@@ -1006,7 +1010,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             SelectSkinButton.gameObject.SetActive(false);
         }
         // This runs after the total is computed. A locked outfit therefore replaces Allprice with
-        // its fixed price of 800, 1200 or 2000.
+        // its fixed price of 800, 1200 or 2000, and an owned one with 0.
         if (SkinscrollSnap[5].gameObject.activeSelf)//套装
         {
             UseTao = true;
@@ -1018,6 +1022,11 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             if (SkinSelectorBase.transform.GetChild(SkinIndex).GetComponent<Image>().sprite.name != SkinFaceClock[2].name)
             {
                 SkinSelectorBase.transform.GetChild(SkinIndex).Find("hasNewSkinIcon").gameObject.SetActive(false);
+                // An owned outfit costs nothing: the items previewed before it are dropped above, and
+                // their prices with them.
+                Allprice = 0;
+                achievementGauge.gameObject.SetActive(false);
+                SelectSkinButton.gameObject.SetActive(true);
             }
             else
             {
@@ -1194,6 +1203,8 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
     /// </summary>
     public void TryUseSkinChange()
     {
+        // The outfit worn stays saved through the trial.
+        int wornOutfit = PlayerPrefs.GetInt("IsTao");
         for (int i = 0; i < showModel.Length; ++i)
         {
             if (showModel[i].activeSelf)
@@ -1218,6 +1229,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                     skinClecteIndex = 29;
                     PlayerPrefs.SetInt("IsTao", 3);
                 }
+                PlayerPrefs.SetInt("IsTao", wornOutfit);
                 Model OnClickModel = Instantiate(OnClickApplyModel);
                 ClotherCompare(showModel[i], OnClickModel.transform.GetChild(0).gameObject);
                 SkinManager.Instance.TryChangeUseSkin(OnClickModel);

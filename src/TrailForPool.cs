@@ -25,23 +25,31 @@ public class TrailForPool: MonoBehaviour
 
     private float deleteTime;
     private bool isFirstStart = true;
+    private System.IDisposable resultEnd, gameStart;
 
     void OnEnable()
     {
         isFirstStart = false;
         
         trail = GetComponent<TrailRenderer>();
-        StateManager.Result.OnEnd.Subscribe( _ => {
+        resultEnd = StateManager.Result.OnEnd.Subscribe( _ => {
             // Setting time to 0 wipes the drawn trail before it goes back to the pool.
             trail.time = 0;
             if (pool != null)
                 pool.Return(this);
         });
 
-        StateManager.Game.OnStart.Subscribe( _ =>
+        gameStart = StateManager.Game.OnStart.Subscribe( _ =>
         {
           trail.time = 5;
         });
+    }
+
+    void OnDisable()
+    {
+        // A trail back in the pool listens no more; OnEnable subscribes again when it is rented.
+        resultEnd.Dispose();
+        gameStart.Dispose();
     }
 
     void Update()

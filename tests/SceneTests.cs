@@ -80,12 +80,58 @@ public class SceneTests
         EngineLoop.Run(0.1f);
         Assert.True(StateManager.Instance.NowStateIs(StateManager.Title));
         Assert.True(EngineLoop.Find("UI/TitleUI").activeSelf);
+        // Every wheel trail is back in the pool, each once.
+        int pooled = 0;
+        foreach (Transform item in EngineLoop.Find("PoolManager").transform)
+        {
+            pooled += !item.gameObject.activeSelf && item.GetComponent<TrailForPool>() != null ? 1 : 0;
+        }
+        Assert.Equal(pooled, PoolManager.Instance.wheelTrailPool.Count);
 
         // The next round starts on the full field again.
         Tap("UI/TitleUI/Classic");
         UntilState(StateManager.CountDown);
         EngineLoop.Frame();
         Assert.Equal(80, Props);
+
+        // The player eats the rival that ate it last round, and the camera stays on the player.
+        UntilState(StateManager.Game);
+        player.GetComponent<BallHolderController>().Level = 5;
+        rival.Level = 1;
+        rival.transform.position = player.position;
+        EngineLoop.Run(1);
+        Assert.False(rival.gameObject.activeSelf);
+        offset = camera.position - player.position;
+        player.position += new Vector3(3, 0, 0);
+        EngineLoop.Frame();
+        Assert.Equal(offset, camera.position - player.position);
+    }
+
+    [Fact]
+    public void ALineupWithMoreSlotsThanRacersStillLeadsToTheCountdown()
+    {
+        TestEngine.Fresh();
+        GameScene.Build();
+        EngineLoop.Find("GameRuleController").GetComponent<GameRuleController>().PlayerNum = 7;
+        EngineLoop.StartScene();
+        EngineLoop.Run(3);
+        Tap("UI/TitleUI/Classic");
+        UntilState(StateManager.CountDown);
+    }
+
+    [Fact]
+    public void ASecondInfiniteRoundStartsWithAFullClock()
+    {
+        Round("Infinite");
+        InGameUI.Instance.timeCutDown = 0.5f;
+        UntilState(StateManager.Result);
+        Tap("UI/ResultUI/Back");
+        EngineLoop.Run(0.1f);
+        Tap("UI/TitleUI/Infinite");
+        UntilState(StateManager.Game);
+        EngineLoop.Run(1);
+        Assert.True(StateManager.Instance.NowStateIs(StateManager.Game));
+        Assert.InRange(InGameUI.Instance.timeCutDown, 110f, 120f);
     }
 
     [Fact]

@@ -187,6 +187,27 @@ public class SkinTests
         Tap(Shop + "AchievementGauge/Buy");
         Assert.Equal("当前装扮有限定成就奖励，无法购买！", Text("UI/SkinUI/Text"));
         Assert.Equal(0, PlayerPrefs.GetInt("VideoUnClock"));
+
+        // The limited skin's refusal ends with it: a locked weapon is bought.
+        PlayerPrefs.SetInt("Life", 1000);
+        Tap(Shop + "ClickButton/Tab1");
+        Tap(Shop + "WeaponModal/Viewport/Content/Item5");
+        Tap(Shop + "AchievementGauge/Buy");
+        Assert.Equal(850, PlayerPrefs.GetInt("Life"));
+    }
+
+    [Fact]
+    public void AnOwnedOutfitDropsThePriceOfTheItemsPreviewedBeforeIt()
+    {
+        TestEngine.Fresh();
+        PlayerPrefs.SetString("SkinTao_Get", "0,1");
+        Launch();
+        OpenShopAt(1, 5);
+        Assert.Equal("150", Price);
+        Tap(Shop + "ClickButton/Tab5");
+        Tap(Shop + "OutfitModal/Viewport/Content/Item1");
+        Assert.Null(Price);
+        Assert.True(Shown(Shop + "Select"));
     }
 
     [Fact]
@@ -219,16 +240,19 @@ public class SkinTests
         Assert.StartsWith("Top1", EngineLoop.Find("IslandInTitle/ModelViewer").transform.GetChild(0).name);
     }
 
-    [Fact]
-    public void ATriedSkinIsWornWithoutBeingChosen()
+    [Theory]
+    [InlineData(0, 30, "Top30")]
+    [InlineData(5, 0, "Top12")]  // an outfit is worn on its skin, and not saved as the outfit worn
+    public void ATriedSkinIsWornWithoutBeingChosen(int tab, int item, string worn)
     {
         TestEngine.Fresh();
         Launch();
-        OpenShopAt(0, 30);
+        OpenShopAt(tab, item);
         Tap(Shop + "Try");
         Assert.True(Shown("UI/MatchingUI"));
-        Assert.StartsWith("Top30", Worn);
+        Assert.StartsWith(worn, Worn);
         Assert.Equal("Default", SkinManager.Instance.GetSelectedSkin("Character").Name);
+        Assert.Equal(0, PlayerPrefs.GetInt("IsTao"));
         Assert.True(ClickObject.TryUseIng);
     }
 

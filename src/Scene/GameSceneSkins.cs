@@ -77,10 +77,11 @@ public static partial class GameScene
         {
             skinNames[b] = SkinName(b < 2 ? 20 + b : b < 22 ? b - 2 : b);
         }
+        // Face buttons 0-1 show swap materials 1-0, the later ones the material of their index.
         var faces = new string[Prefabs.FaceCount];
         for (int i = 0; i < faces.Length; i++)
         {
-            faces[i] = $"Face{i:00}";
+            faces[i] = $"Face{(i < 2 ? 1 - i : i):00}";
         }
         string[][] items = { skinNames, Prefabs.Weapons, Prefabs.Backs, Prefabs.Hats, faces, new[] { "西游", "大圣", "樱花" } };
         string[] modals = { "SkinModal", "WeaponModal", "BackModal", "HeadModal", "FaceModal", "OutfitModal" };

@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): transform tweens and delayed calls advanced on EngineLoop.AfterUpdate
-// by Time.deltaTime; a tween snaps to its end value, then calls OnComplete; tweens of destroyed targets drop.
+// by Time.deltaTime; a tween snaps to its end value, then calls OnComplete; tweens of destroyed targets drop;
+// Kill stops one.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -54,6 +55,9 @@ namespace DG.Tweening
                 t.onComplete?.Invoke();
             }
         }
+
+        // Stops the tween where it is, without its OnComplete.
+        public void Kill() => running.Remove(this);
 
         private static float Evaluate(Ease ease, float t)
         {
