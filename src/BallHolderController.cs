@@ -279,7 +279,7 @@ public class BallHolderController : MonoBehaviour
         OnHitPlayer(transform.localScale.x, collision.gameObject);
     }
 
-    public static int IsCollition = 0;
+    public static int IsCollision = 0;
 
 
     public class ComparePersonByGameScore : IComparer<BallHolderController>
@@ -498,14 +498,14 @@ public class BallHolderController : MonoBehaviour
         heldBall = null;
     }
 
-    public void OnDestroyOwnsBall(SnowBall destroiedBall)
+    public void OnDestroyOwnsBall(SnowBall destroyedBall)
     {
         if (heldBall == null)
         {
             return;
         }
 
-        if (heldBall != destroiedBall)
+        if (heldBall != destroyedBall)
         {
             return;
         }

@@ -93,7 +93,7 @@ public class CameraState : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if(SuccessUI.SuccessOpem ==true)
+        if(SuccessUI.SuccessOpen ==true)
         {
             cameraRig.enabled = false;
         }

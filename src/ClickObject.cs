@@ -15,15 +15,15 @@ public class ClickObject : MonoBehaviour
     }
 
     public static GameType type;
-    public static bool hasaVedio;
+    public static bool hasVideo;
     /// <summary>True while the player races in a skin tried from the shop.</summary>
-    public static bool TryUseIng;
+    public static bool TryUsing;
     /// <summary>Seconds of title left before the stand reward opens; 0 when none is due.</summary>
     public static float TitleCutDownTime;
 
     public static void IsVideo()
     {
-        hasaVedio = Ads.RewardedVideo.IsReady();
+        hasVideo = Ads.RewardedVideo.IsReady();
     }
 
     /// <summary>The doubled daily login reward, paid once the video is watched.</summary>

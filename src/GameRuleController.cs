@@ -49,7 +49,7 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
         // their respawn point.
         StateManager.CountDown.OnStart.Subscribe(_ =>
         {
-            SuccessUI.SuccessOpem = false;
+            SuccessUI.SuccessOpen = false;
             ResultUI.ResultOpen = false;
             ScoreManager.LoseOpen = false;
             // Infinite's clock starts over from the scene's time each round.
@@ -102,7 +102,7 @@ public class GameRuleController : SingletonMonoBehaviour<GameRuleController>
                 rival.gameObject.SetActive(false);
                 if (!rivals.Exists(r => r.gameObject.activeSelf) && StateManager.Instance.NowStateIs(StateManager.Game))
                 {
-                    SuccessUI.SuccessOpem = true;
+                    SuccessUI.SuccessOpen = true;
                     GameObject.Find("UI").transform.Find("SuccessUI").gameObject.SetActive(true);
                     StateManager.Instance.ShiftTo(StateManager.Success);
                 }

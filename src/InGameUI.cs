@@ -371,14 +371,14 @@ public class InGameUI : SingletonMonoBehaviour<InGameUI>
                 }
                 else
                 {
-                    SuccessUI.SuccessOpem = true;
+                    SuccessUI.SuccessOpen = true;
                     GameObject.Find("UI").transform.Find("SuccessUI").gameObject.SetActive(true);
                     StateManager.Instance.ShiftTo(StateManager.Success);
                 }
             }
         }
         // Once success is flagged, the screen hides itself and Win runs 3 seconds later.
-        if(SuccessUI.SuccessOpem)
+        if(SuccessUI.SuccessOpen)
         {
             show = false;
             Invoke("Win", 3f);

@@ -30,7 +30,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
     [SerializeField] AchievementGauge achievementGauge;
     [SerializeField] Button SelectSkinButton;
 
-    private int skinClecteIndex = 0;
+    private int skinSelectIndex = 0;
     [SerializeField] ScrollSnap[] SkinscrollSnap = new ScrollSnap[6];
     [SerializeField] Sprite[] SkinBtnConSprite = new Sprite[6];
     [SerializeField] Sprite[] SkinBtnSprite = new Sprite[6];
@@ -158,9 +158,9 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 continue;
             }
 
-            Transform signleSkinIconTransform = Instantiate(SkinSelectButtonPrefab, SkinSelectorBase);
-            signleSkinIconTransform.gameObject.SetActive(false);
-            Model instance = Instantiate(skinData.SkinPrefab, signleSkinIconTransform);
+            Transform singleSkinIconTransform = Instantiate(SkinSelectButtonPrefab, SkinSelectorBase);
+            singleSkinIconTransform.gameObject.SetActive(false);
+            Model instance = Instantiate(skinData.SkinPrefab, singleSkinIconTransform);
             instance.transform.localPosition = Vector3.back * 50;
             instance.transform.rotation = Quaternion.Euler(0, 145, 0);
             instance.transform.localScale = Vector3.one * 40;
@@ -182,7 +182,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 skinUiInstance = instance,
                 skin = skin,
                 skinData = skin.Obj as SkinData,
-                newSkinIcon = signleSkinIconTransform.transform.GetChild(0).gameObject
+                newSkinIcon = singleSkinIconTransform.transform.GetChild(0).gameObject
             });
 
 
@@ -585,7 +585,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             // and up use model 1 with the same index.
             if (SkinIndex < 2)
             {
-                skinClecteIndex = 20 + SkinIndex;
+                skinSelectIndex = 20 + SkinIndex;
                 for (int i = 0; i < showModel.Length; ++i)
                 {
                     if (showModel[i].activeSelf)
@@ -603,7 +603,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             }
             else if (SkinIndex < 17)
             {
-                skinClecteIndex = SkinIndex - 2;
+                skinSelectIndex = SkinIndex - 2;
                 for (int i = 0; i < showModel.Length; ++i)
                 {
                     if (showModel[i].activeSelf)
@@ -628,18 +628,18 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 showModel[2].SetActive(true);
                 if (SkinIndex < 22)
                 {
-                    skinClecteIndex = SkinIndex - 2;
+                    skinSelectIndex = SkinIndex - 2;
                     showModel[2].transform.GetChild(1).GetChild(0).GetComponent<Renderer>().material = SkinCamera.transform.Find("CameraS").GetChild(SkinIndex - 2).GetChild(0).GetChild(0).GetChild(1).GetChild(0).GetComponent<Renderer>().material;
                 }
                 else
                 {
-                    skinClecteIndex = SkinIndex;
+                    skinSelectIndex = SkinIndex;
                     showModel[2].transform.GetChild(1).GetChild(0).GetComponent<Renderer>().material = SkinCamera.transform.Find("CameraS").GetChild(SkinIndex).GetChild(0).GetChild(0).GetChild(1).GetChild(0).GetComponent<Renderer>().material;
                 }
             }
             else
             {
-                skinClecteIndex = SkinIndex;
+                skinSelectIndex = SkinIndex;
                 for (int i = 0; i < showModel.Length; ++i)
                 {
                     if (showModel[i].activeSelf)
@@ -661,7 +661,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             if (changeSkinIndex >= 0)
             {
                 changeSkinIndex = -1;
-                skinClecteIndex = 0;
+                skinSelectIndex = 0;
             }
             WeaponIndex = SkinIndex;
             // Button sprites double as ownership state. Index [2] means locked and costs coins,
@@ -732,7 +732,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             if (changeSkinIndex >= 0)
             {
                 changeSkinIndex = -1;
-                skinClecteIndex = 0;
+                skinSelectIndex = 0;
             }
             BeadIndex = SkinIndex;
             if (SkinSelectorBase.transform.GetChild(SkinIndex).GetComponent<Image>().sprite.name != SkinFaceClock[2].name)
@@ -793,7 +793,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             if (changeSkinIndex >= 0)
             {
                 changeSkinIndex = -1;
-                skinClecteIndex = 0;
+                skinSelectIndex = 0;
             }
             HeadIndex = SkinIndex;
             if (SkinSelectorBase.transform.GetChild(SkinIndex).GetComponent<Image>().sprite.name != SkinFaceClock[2].name)
@@ -868,7 +868,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             if (changeSkinIndex >= 0)
             {
                 changeSkinIndex = -1;
-                skinClecteIndex = 0;
+                skinSelectIndex = 0;
             }
             if (SkinSelectorBase.transform.GetChild(SkinIndex).GetComponent<Image>().sprite.name != SkinFaceClock[2].name)
             {
@@ -1139,7 +1139,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             transform.Find("Text").GetComponent<Text>().text = "当前装扮有限定成就奖励，无法购买！";
             transform.Find("Text").gameObject.SetActive(true);
         }
-        else if (ClickObject.hasaVedio == true)
+        else if (ClickObject.hasVideo == true)
         {
             transform.Find("NoMoneyBg").gameObject.SetActive(true);
         }
@@ -1156,26 +1156,26 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
         {
             if (showModel[i].activeSelf)
             {
-                // skinClecteIndex is a list index. Outfits override it with fixed entries 12, 35
+                // skinSelectIndex is a list index. Outfits override it with fixed entries 12, 35
                 // and 29, and store IsTao as 1..3.
-                Model OnClickApplyModel = skinDataList[skinClecteIndex].skinData.SkinPrefab;
+                Model OnClickApplyModel = skinDataList[skinSelectIndex].skinData.SkinPrefab;
                 PlayerPrefs.SetInt("IsTao", 0);
                 if (changeSkinIndex == 0)
                 {
                     OnClickApplyModel = skinDataList[12].skinData.SkinPrefab;//西游
-                    skinClecteIndex = 12;
+                    skinSelectIndex = 12;
                     PlayerPrefs.SetInt("IsTao", 1);
                 }
                 else if (changeSkinIndex == 1)
                 {
                     OnClickApplyModel = skinDataList[35].skinData.SkinPrefab;//大圣
-                    skinClecteIndex = 35;
+                    skinSelectIndex = 35;
                     PlayerPrefs.SetInt("IsTao", 2);
                 }
                 else if (changeSkinIndex == 2)
                 {
                     OnClickApplyModel = skinDataList[29].skinData.SkinPrefab;//樱花
-                    skinClecteIndex = 29;
+                    skinSelectIndex = 29;
                     PlayerPrefs.SetInt("IsTao", 3);
                 }
                 Model OnClickModel = Instantiate(OnClickApplyModel);
@@ -1187,7 +1187,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 // Sprites are refreshed after ChangeSkin and before SelectSkin. The in-use marker
                 // is therefore based on the selection as it stood before this click.
                 UpdateSkinUIFromStatus();
-                SkinManager.Instance.SelectSkin(skinDataList[skinClecteIndex].skin, selectedColor);
+                SkinManager.Instance.SelectSkin(skinDataList[skinSelectIndex].skin, selectedColor);
 
                 gameObject.transform.parent.Find("AllShowUI").gameObject.SetActive(true);
                 // The title model is re-fetched because the skin change may replace it.
@@ -1209,31 +1209,31 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
         {
             if (showModel[i].activeSelf)
             {
-                Model OnClickApplyModel = skinDataList[skinClecteIndex].skinData.SkinPrefab;
+                Model OnClickApplyModel = skinDataList[skinSelectIndex].skinData.SkinPrefab;
                 PlayerPrefs.SetInt("IsTao", 0);
                 if (changeSkinIndex == 0)
                 {
                     OnClickApplyModel = skinDataList[12].skinData.SkinPrefab;//西游
-                    skinClecteIndex = 12;
+                    skinSelectIndex = 12;
                     PlayerPrefs.SetInt("IsTao", 1);
                 }
                 else if (changeSkinIndex == 1)
                 {
                     OnClickApplyModel = skinDataList[35].skinData.SkinPrefab;//大圣
-                    skinClecteIndex = 35;
+                    skinSelectIndex = 35;
                     PlayerPrefs.SetInt("IsTao", 2);
                 }
                 else if (changeSkinIndex == 2)
                 {
                     OnClickApplyModel = skinDataList[29].skinData.SkinPrefab;//樱花
-                    skinClecteIndex = 29;
+                    skinSelectIndex = 29;
                     PlayerPrefs.SetInt("IsTao", 3);
                 }
                 PlayerPrefs.SetInt("IsTao", wornOutfit);
                 Model OnClickModel = Instantiate(OnClickApplyModel);
                 ClotherCompare(showModel[i], OnClickModel.transform.GetChild(0).gameObject);
                 SkinManager.Instance.TryChangeUseSkin(OnClickModel);
-                ClickObject.TryUseIng = true;
+                ClickObject.TryUsing = true;
                 gameObject.transform.parent.Find("AllShowUI").gameObject.SetActive(true);
                 ClickObject.type = ClickObject.GameType.Classcial;
                 PlayerPrefs.SetInt("CompleteSumClass", PlayerPrefs.GetInt("CompleteSumClass") + 1);

@@ -7,7 +7,7 @@ using UnityEngine;
 public class SuccessUI : MonoBehaviour
 {
     /// <summary>True from a won round until the next round starts.</summary>
-    public static bool SuccessOpem;
+    public static bool SuccessOpen;
 
     void Start()
     {

@@ -90,14 +90,14 @@ public class TitleUI : HyperCasual.SingletonMonoBehaviour<TitleUI>
 			//スキンで新しい要素があるかチェック
 			hasNewSkinIcon.SetActive(SkinUI.Instance.HasUnusedSkin);
 
-			// The previous-reward button needs both the setting and ClickObject.hasaVedio to be
+			// The previous-reward button needs both the setting and ClickObject.hasVideo to be
 			// true.
-			PreviousRewardButton.gameObject.SetActive(SettingManager.Instance.EnablePrevLifeSaverReward && ClickObject.hasaVedio);
+			PreviousRewardButton.gameObject.SetActive(SettingManager.Instance.EnablePrevLifeSaverReward && ClickObject.hasVideo);
 
 			//スキン広告を見て帰ってきたら
-			if(ClickObject.TryUseIng)
+			if(ClickObject.TryUsing)
 			{
-				ClickObject.TryUseIng = false;
+				ClickObject.TryUsing = false;
 				// Coming back from the skin ad, TryChangeUseSkin receives a copy of the model
 				// currently shown in the title viewer.
 				Model tempModel = Instantiate(GameObject.Find("IslandInTitle").transform.Find("ModelViewer").GetChild(0).gameObject.GetComponent<Model>());
@@ -309,7 +309,7 @@ public class TitleUI : HyperCasual.SingletonMonoBehaviour<TitleUI>
 		// DoubleGet pops in after 1.7 s, and only if an ad is available; Get follows 0.6 s later,
 		// so the doubled option always appears first.
 		yield return new WaitForSeconds(1.7f);
-		transform.Find("DayLogin").GetChild(0).transform.Find("DoubleGet").gameObject.SetActive(ClickObject.hasaVedio);
+		transform.Find("DayLogin").GetChild(0).transform.Find("DoubleGet").gameObject.SetActive(ClickObject.hasVideo);
 
 
 		// The scale starts at zero so DOScale grows the button from nothing.

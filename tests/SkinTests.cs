@@ -253,7 +253,7 @@ public class SkinTests
         Assert.StartsWith(worn, Worn);
         Assert.Equal("Default", SkinManager.Instance.GetSelectedSkin("Character").Name);
         Assert.Equal(0, PlayerPrefs.GetInt("IsTao"));
-        Assert.True(ClickObject.TryUseIng);
+        Assert.True(ClickObject.TryUsing);
     }
 
     [Fact]
