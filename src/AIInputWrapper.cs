@@ -68,7 +68,7 @@ Vector3 _forward = Vector3.forward;
         }
         if (Wall==null)
         {
-            GetOnWall();
+            OnGetWall();
         }
         if (Enemy!=null)
         {  
@@ -116,9 +116,9 @@ Vector3 _forward = Vector3.forward;
             {
                 Food  = null;
             }
-            else if(Vector3.Distance(transform.position, Food.transform.position) < (transform.position.y + 1) && Food.GetComponent<AddRightUseG>())
+            else if(Vector3.Distance(transform.position, Food.transform.position) < (transform.position.y + 1) && Food.GetComponent<FoodProp>())
             {
-                gameObject.GetComponent<BallHolderController>().GameScore += Food.GetComponent<AddRightUseG>().lvl;
+                gameObject.GetComponent<BallHolderController>().GameScore += Food.GetComponent<FoodProp>().lvl;
                 // ExpLevel is indexed by Level-1, so Level must be at least 1. Leftover score
                 // carries over and at most one level is gained per pickup: score 12 against a
                 // threshold of 10 leaves 2 and adds one level. Leveling stops at 15.
@@ -167,7 +167,7 @@ Vector3 _forward = Vector3.forward;
                         {
                             _cs[i].gameObject.GetComponent<Collider>().isTrigger = false;
                         }
-                        if(_cs[i].gameObject.GetComponent<AddRightUseG>().lvl <= gameObject.GetComponent<BallHolderController>().Level && Food==null)
+                        if(_cs[i].gameObject.GetComponent<FoodProp>().lvl <= gameObject.GetComponent<BallHolderController>().Level && Food==null)
                         {
                          Food = _cs[i].gameObject;
                          return;
@@ -181,7 +181,7 @@ Vector3 _forward = Vector3.forward;
             }
         }
     }
-    void GetOnWall()
+    void OnGetWall()
     {
         int rg = 1;
         Wall = null;

@@ -263,7 +263,7 @@ public class BallHolderController : MonoBehaviour
             }
         }
         // Props are eaten when their lvl is at most this level; no score is added.
-        if(collision.gameObject.tag == "Prop"&&collision.gameObject.GetComponent<AddRightUseG>().lvl<= Level)
+        if(collision.gameObject.tag == "Prop"&&collision.gameObject.GetComponent<FoodProp>().lvl<= Level)
         {
             this.gameObject.transform.GetChild(2).transform.GetChild(0).transform.GetChild(1).GetChild(1).GetComponent<Renderer>().sharedMaterial = this.gameObject.transform.GetChild(2).transform.GetChild(0).transform.GetChild(1).GetChild(1).GetComponent<ExampleSwapMaterials>().materials[8];
             if (this.gameObject.name == "Player")

@@ -47,7 +47,7 @@ public class Model : MonoBehaviour
         this.controller = controller;
         transform.SetParent(controller.transform, false);
         controller.OnJumping += CastOffTrail;
-        controller.OnLanding += ReactiveTrail;
+        controller.OnLanding += ReactivateTrail;
         // Every handler is removed on destroy, so a replaced model no longer acts for the controller.
         System.Action onDead = () => { CastOffTrail(Vector3.zero); };
         System.Action<int> onKillPlayer = null;
@@ -55,7 +55,7 @@ public class Model : MonoBehaviour
         this.gameObject.OnDestroyAsObservable().Subscribe(_ =>
         {
             controller.OnJumping -= CastOffTrail;
-            controller.OnLanding -= ReactiveTrail;
+            controller.OnLanding -= ReactivateTrail;
             controller.OnDead -= onDead;
             controller.OnKillPlayer -= onKillPlayer;
         });
@@ -90,7 +90,7 @@ public class Model : MonoBehaviour
         }
 
     }
-    private void ReactiveTrail()
+    private void ReactivateTrail()
     {
         foreach (var trail in trails)
         {

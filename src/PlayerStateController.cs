@@ -98,11 +98,11 @@ public class PlayerStateController : HyperCasual.SingletonMonoBehaviour<PlayerSt
             Collider[] colliders = Physics.OverlapSphere(transform.position, 15.0f);
             if (colliders.Length > 0) {
                 for (int i = 0; i < colliders.Length; i++) {
-                    // Every "Prop" collider must carry AddRightUseG and a MeshRenderer, and every
+                    // Every "Prop" collider must carry FoodProp and a MeshRenderer, and every
                     // "Qiang" collider must carry ShowMesh. Otherwise GetComponent returns null
                     // and this throws.
-                    if (colliders[i].tag.Equals("Prop") && colliders[i].gameObject.GetComponent<AddRightUseG>().show) {
-                        colliders[i].gameObject.GetComponent<AddRightUseG>().show = false;
+                    if (colliders[i].tag.Equals("Prop") && colliders[i].gameObject.GetComponent<FoodProp>().show) {
+                        colliders[i].gameObject.GetComponent<FoodProp>().show = false;
                         colliders[i].gameObject.GetComponent<MeshRenderer>().enabled = false;
                     }
                     else if (colliders[i].tag.Equals("Qiang") && colliders[i].gameObject.GetComponent<ShowMesh>().show) {
@@ -115,8 +115,8 @@ public class PlayerStateController : HyperCasual.SingletonMonoBehaviour<PlayerSt
             colliders = Physics.OverlapSphere(transform.position, 10.0f);
             if (colliders.Length > 0) {
                 for (int i = 0; i < colliders.Length; i++) {
-                    if (colliders[i].tag.Equals("Prop") && colliders[i].gameObject.GetComponent<AddRightUseG>().show == false) {
-                        colliders[i].gameObject.GetComponent<AddRightUseG>().show = true;
+                    if (colliders[i].tag.Equals("Prop") && colliders[i].gameObject.GetComponent<FoodProp>().show == false) {
+                        colliders[i].gameObject.GetComponent<FoodProp>().show = true;
                         colliders[i].gameObject.GetComponent<MeshRenderer>().enabled = true;
                         // Only props get a solid collider again when shown. Walls keep whatever
                         // trigger setting they already had.

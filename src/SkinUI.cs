@@ -45,7 +45,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
 
     private int BuySkinIndex = -1;
     private int WeaponIndex = -1;
-    private int BeadIndex = -1;
+    private int BackIndex = -1;
     private int HeadIndex = -1;
     private int FaceIndex = -1;
     private int TaoIndex = -1;
@@ -58,7 +58,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
     private int Allprice;
     private int SkinPrice;
     private int Weaponprice;
-    private int Beadprice;
+    private int Backprice;
     private int Headprice;
     private int Faceprice;
     private bool UseTao;
@@ -109,7 +109,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                         showModel[i].SetActive(true);
                         // The preview whose name matches the worn model is shown and dressed to
                         // match it. All other previews are hidden.
-                        ClotherCompare(playerShow.transform.GetChild(0).gameObject, showModel[i]);
+                        CopyClothes(playerShow.transform.GetChild(0).gameObject, showModel[i]);
                     }
                 }
                 ChangeUseUI(playerShow.transform.GetChild(0).gameObject);
@@ -351,7 +351,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
     /// back, head and face items, matched by child name. Items in model with no name match keep
     /// their current state. Both hierarchies must share the same child layout.
     /// </summary>
-    public void ClotherCompare(GameObject showModel, GameObject model)
+    public void CopyClothes(GameObject showModel, GameObject model)
     {
         //主体
         model.transform.GetChild(1).GetChild(0).GetComponent<Renderer>().material = showModel.transform.GetChild(1).GetChild(0).GetComponent<Renderer>().material;
@@ -556,10 +556,10 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 if (playerShow.transform.GetChild(0).name == showModel[i].name)
                 {
                     showModel[i].SetActive(true);
-                    ClotherCompare(playerShow.transform.GetChild(0).gameObject, showModel[i]);
+                    CopyClothes(playerShow.transform.GetChild(0).gameObject, showModel[i]);
                 }
             }
-            SkinPrice = Weaponprice = Beadprice = Headprice = Faceprice = 0;
+            SkinPrice = Weaponprice = Backprice = Headprice = Faceprice = 0;
         }
         // While an outfit is previewed, any other click first resets the preview to model 0 using
         // the first CameraS template.
@@ -570,8 +570,8 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 showModel[i].SetActive(false);
             }
             showModel[0].SetActive(true);
-            ClotherCompare(SkinCamera.transform.Find("CameraS").GetChild(0).GetChild(0).GetChild(0).gameObject, showModel[0]);
-            SkinPrice = Weaponprice = Beadprice = Headprice = Faceprice = 0;
+            CopyClothes(SkinCamera.transform.Find("CameraS").GetChild(0).GetChild(0).GetChild(0).gameObject, showModel[0]);
+            SkinPrice = Weaponprice = Backprice = Headprice = Faceprice = 0;
         }
         if (SkinscrollSnap[0].gameObject.activeSelf)//皮肤
         {
@@ -592,7 +592,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                     {
                         // The active model's accessories and materials are copied onto the target
                         // model before switching. This keeps worn items visible on the new body.
-                        ClotherCompare(showModel[i], showModel[2]);
+                        CopyClothes(showModel[i], showModel[2]);
                     }
                     showModel[i].SetActive(false);
                 }
@@ -608,7 +608,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 {
                     if (showModel[i].activeSelf)
                     {
-                        ClotherCompare(showModel[i], showModel[0]);
+                        CopyClothes(showModel[i], showModel[0]);
                     }
                     showModel[i].SetActive(false);
                 }
@@ -621,7 +621,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 {
                     if (showModel[i].activeSelf)
                     {
-                        ClotherCompare(showModel[i], showModel[2]);
+                        CopyClothes(showModel[i], showModel[2]);
                     }
                     showModel[i].SetActive(false);
                 }
@@ -644,7 +644,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 {
                     if (showModel[i].activeSelf)
                     {
-                        ClotherCompare(showModel[i], showModel[1]);
+                        CopyClothes(showModel[i], showModel[1]);
                     }
                     showModel[i].SetActive(false);
                 }
@@ -734,7 +734,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 changeSkinIndex = -1;
                 skinSelectIndex = 0;
             }
-            BeadIndex = SkinIndex;
+            BackIndex = SkinIndex;
             if (SkinSelectorBase.transform.GetChild(SkinIndex).GetComponent<Image>().sprite.name != SkinFaceClock[2].name)
             {
                 SkinSelectorBase.transform.GetChild(SkinIndex).Find("hasNewSkinIcon").gameObject.SetActive(false);
@@ -750,8 +750,8 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                             if (showModel[i].transform.GetChild(2).GetChild(2).GetChild(0).GetChild(0).GetChild(t).gameObject.activeSelf)
                             {
                                 showModel[i].transform.GetChild(2).GetChild(2).GetChild(0).GetChild(0).GetChild(t).gameObject.SetActive(false);
-                                Beadprice = 0;
-                                BeadIndex = -1;
+                                Backprice = 0;
+                                BackIndex = -1;
                             }
                             else
                             {
@@ -761,16 +761,16 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                                     // that.
                                     if (SkinIndex <= 10)
                                     {
-                                        Beadprice = 150;
+                                        Backprice = 150;
                                     }
                                     else
                                     {
-                                        Beadprice = 200;
+                                        Backprice = 200;
                                     }
                                 }
                                 else
                                 {
-                                    Beadprice = 0;
+                                    Backprice = 0;
                                 }
                                 showModel[i].transform.GetChild(2).GetChild(2).GetChild(0).GetChild(0).GetChild(t).gameObject.SetActive(true);
                             }
@@ -991,7 +991,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
         }
         // The basket total is the sum of every chosen locked item. For example, weapon 0 (350)
         // plus headwear 10 (250) gives 600.
-        Allprice = SkinPrice + Weaponprice + Headprice + Beadprice + Faceprice;
+        Allprice = SkinPrice + Weaponprice + Headprice + Backprice + Faceprice;
         // The buy price is shown only while the selection is allowed. A locked limited skin hides
         // the select button and shows no price.
         if (Allprice > 0 && CanSelectSkin)
@@ -1016,7 +1016,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             UseTao = true;
             TaoIndex = SkinIndex;
             WeaponIndex = -1;
-            BeadIndex = -1;
+            BackIndex = -1;
             HeadIndex = -1;
             FaceIndex = -1;
             if (SkinSelectorBase.transform.GetChild(SkinIndex).GetComponent<Image>().sprite.name != SkinFaceClock[2].name)
@@ -1062,7 +1062,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                     // Recording the outfit here makes the next non-outfit click reset the preview
                     // back to model 0.
                     changeSkinIndex = SkinIndex;
-                    ClotherCompare(SkinCamera.transform.Find("CameraTM").GetChild(SkinIndex).GetChild(0).gameObject, showModel[i]);
+                    CopyClothes(SkinCamera.transform.Find("CameraTM").GetChild(SkinIndex).GetChild(0).gameObject, showModel[i]);
                 }
 
             }
@@ -1100,10 +1100,10 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                     PlayerPrefs.SetString("SkinWeapon_Get", PlayerPrefs.GetString("SkinWeapon_Get") + "," + WeaponIndex.ToString());
                     SkinscrollSnap[1].transform.GetChild(0).GetChild(0).GetChild(WeaponIndex).GetComponent<Image>().sprite = SkinFaceClock[1];
                 }
-                if (BeadIndex > -1)
+                if (BackIndex > -1)
                 {
-                    PlayerPrefs.SetString("SkinBack_Get", PlayerPrefs.GetString("SkinBack_Get") + "," + BeadIndex.ToString());
-                    SkinscrollSnap[2].transform.GetChild(0).GetChild(0).GetChild(BeadIndex).GetComponent<Image>().sprite = SkinFaceClock[1];
+                    PlayerPrefs.SetString("SkinBack_Get", PlayerPrefs.GetString("SkinBack_Get") + "," + BackIndex.ToString());
+                    SkinscrollSnap[2].transform.GetChild(0).GetChild(0).GetChild(BackIndex).GetComponent<Image>().sprite = SkinFaceClock[1];
                 }
                 if (HeadIndex > -1)
                 {
@@ -1117,7 +1117,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 }
                 // Indexes are cleared so a second buy click cannot save the same items again.
                 WeaponIndex = -1;
-                BeadIndex = -1;
+                BackIndex = -1;
                 HeadIndex = -1;
                 FaceIndex = -1;
             }
@@ -1128,7 +1128,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
                 TaoIndex = -1;
             }
 
-            SkinPrice = Weaponprice = Beadprice = Headprice = Faceprice = 0;
+            SkinPrice = Weaponprice = Backprice = Headprice = Faceprice = 0;
             achievementGauge.gameObject.SetActive(false);
             SelectSkinButton.gameObject.SetActive(true);
 
@@ -1158,32 +1158,32 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             {
                 // skinSelectIndex is a list index. Outfits override it with fixed entries 12, 35
                 // and 29, and store IsTao as 1..3.
-                Model OnClickApplyModel = skinDataList[skinSelectIndex].skinData.SkinPrefab;
+                Model skinPrefab = skinDataList[skinSelectIndex].skinData.SkinPrefab;
                 PlayerPrefs.SetInt("IsTao", 0);
                 if (changeSkinIndex == 0)
                 {
-                    OnClickApplyModel = skinDataList[12].skinData.SkinPrefab;//西游
+                    skinPrefab = skinDataList[12].skinData.SkinPrefab;//西游
                     skinSelectIndex = 12;
                     PlayerPrefs.SetInt("IsTao", 1);
                 }
                 else if (changeSkinIndex == 1)
                 {
-                    OnClickApplyModel = skinDataList[35].skinData.SkinPrefab;//大圣
+                    skinPrefab = skinDataList[35].skinData.SkinPrefab;//大圣
                     skinSelectIndex = 35;
                     PlayerPrefs.SetInt("IsTao", 2);
                 }
                 else if (changeSkinIndex == 2)
                 {
-                    OnClickApplyModel = skinDataList[29].skinData.SkinPrefab;//樱花
+                    skinPrefab = skinDataList[29].skinData.SkinPrefab;//樱花
                     skinSelectIndex = 29;
                     PlayerPrefs.SetInt("IsTao", 3);
                 }
-                Model OnClickModel = Instantiate(OnClickApplyModel);
+                Model skinModel = Instantiate(skinPrefab);
                 // The chosen prefab is cloned and then dressed from the preview, so the applied
                 // model keeps the previewed accessories.
-                ClotherCompare(showModel[i], OnClickModel.transform.GetChild(0).gameObject);
+                CopyClothes(showModel[i], skinModel.transform.GetChild(0).gameObject);
 
-                SkinManager.Instance.ChangeSkin(OnClickModel, selectedColor);
+                SkinManager.Instance.ChangeSkin(skinModel, selectedColor);
                 // Sprites are refreshed after ChangeSkin and before SelectSkin. The in-use marker
                 // is therefore based on the selection as it stood before this click.
                 UpdateSkinUIFromStatus();
@@ -1209,36 +1209,36 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
         {
             if (showModel[i].activeSelf)
             {
-                Model OnClickApplyModel = skinDataList[skinSelectIndex].skinData.SkinPrefab;
+                Model skinPrefab = skinDataList[skinSelectIndex].skinData.SkinPrefab;
                 PlayerPrefs.SetInt("IsTao", 0);
                 if (changeSkinIndex == 0)
                 {
-                    OnClickApplyModel = skinDataList[12].skinData.SkinPrefab;//西游
+                    skinPrefab = skinDataList[12].skinData.SkinPrefab;//西游
                     skinSelectIndex = 12;
                     PlayerPrefs.SetInt("IsTao", 1);
                 }
                 else if (changeSkinIndex == 1)
                 {
-                    OnClickApplyModel = skinDataList[35].skinData.SkinPrefab;//大圣
+                    skinPrefab = skinDataList[35].skinData.SkinPrefab;//大圣
                     skinSelectIndex = 35;
                     PlayerPrefs.SetInt("IsTao", 2);
                 }
                 else if (changeSkinIndex == 2)
                 {
-                    OnClickApplyModel = skinDataList[29].skinData.SkinPrefab;//樱花
+                    skinPrefab = skinDataList[29].skinData.SkinPrefab;//樱花
                     skinSelectIndex = 29;
                     PlayerPrefs.SetInt("IsTao", 3);
                 }
                 PlayerPrefs.SetInt("IsTao", wornOutfit);
-                Model OnClickModel = Instantiate(OnClickApplyModel);
-                ClotherCompare(showModel[i], OnClickModel.transform.GetChild(0).gameObject);
-                SkinManager.Instance.TryChangeUseSkin(OnClickModel);
+                Model skinModel = Instantiate(skinPrefab);
+                CopyClothes(showModel[i], skinModel.transform.GetChild(0).gameObject);
+                SkinManager.Instance.TryChangeUseSkin(skinModel);
                 ClickObject.TryUsing = true;
                 gameObject.transform.parent.Find("AllShowUI").gameObject.SetActive(true);
                 ClickObject.type = ClickObject.GameType.Classcial;
                 PlayerPrefs.SetInt("CompleteSumClass", PlayerPrefs.GetInt("CompleteSumClass") + 1);
                 // The in-game player is dressed to match the preview as well.
-                ClotherCompare(showModel[i], player.transform.GetChild(2).GetChild(0).gameObject);
+                CopyClothes(showModel[i], player.transform.GetChild(2).GetChild(0).gameObject);
                 GameObject.Find("SkinUICamera").SetActive(false);
                 GameObject.Find("UI").transform.Find("MatchingUI").gameObject.SetActive(true);
                 MatchingUI.Open = true;

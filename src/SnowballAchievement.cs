@@ -264,21 +264,20 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         });
 
 
-        // Despite the variable name, this is another purchase skin on counter value 11, opening
-        // slot 13.
-        var aLogin1 = am.MakeNewAchievement("Top11", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 11, "Default");
-        achievements.Add(aLogin1);
-        connect1("Top11", aLogin1);
+        // Another purchase skin, on counter value 11, opening slot 13.
+        var aTop11 = am.MakeNewAchievement("Top11", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 11, "Default");
+        achievements.Add(aTop11);
+        connect1("Top11", aTop11);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLogin1.TryAchieving();
+            aTop11.TryAchieving();
 
         });
-        aLogin1.RegisterRatioFunc(() => 0 * 1f);
-        aLogin1.RegisterRatioTextFunc(() => $"600");
+        aTop11.RegisterRatioFunc(() => 0 * 1f);
+        aTop11.RegisterRatioTextFunc(() => $"600");
 
 
-        aLogin1.AddListenerOnAchieved(a =>
+        aTop11.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(13);
@@ -287,19 +286,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         });
 
 
-        var aLoginC2 = am.MakeNewAchievement("Top12", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 12, "Default");
-        achievements.Add(aLoginC2);
-        connect1("Top12", aLoginC2);
+        var aTop12 = am.MakeNewAchievement("Top12", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 12, "Default");
+        achievements.Add(aTop12);
+        connect1("Top12", aTop12);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLoginC2.TryAchieving();
+            aTop12.TryAchieving();
 
         });
-        aLoginC2.RegisterRatioFunc(() => 0 * 1f);
-        aLoginC2.RegisterRatioTextFunc(() => $"900");
+        aTop12.RegisterRatioFunc(() => 0 * 1f);
+        aTop12.RegisterRatioTextFunc(() => $"900");
 
 
-        aLoginC2.AddListenerOnAchieved(a =>
+        aTop12.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(14);
@@ -307,19 +306,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
             ActivePopup.Instance.OpenAchievePopup(a);
         });
 
-        var aLoginC3 = am.MakeNewAchievement("Top13", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 13, "Default");
-        achievements.Add(aLoginC3);
-        connect1("Top13", aLoginC3);
+        var aTop13 = am.MakeNewAchievement("Top13", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 13, "Default");
+        achievements.Add(aTop13);
+        connect1("Top13", aTop13);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLoginC3.TryAchieving();
+            aTop13.TryAchieving();
 
         });
-        aLoginC3.RegisterRatioFunc(() => 0 * 1f);
-        aLoginC3.RegisterRatioTextFunc(() => $"900");
+        aTop13.RegisterRatioFunc(() => 0 * 1f);
+        aTop13.RegisterRatioTextFunc(() => $"900");
 
 
-        aLoginC3.AddListenerOnAchieved(a =>
+        aTop13.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(15);
@@ -327,19 +326,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
             ActivePopup.Instance.OpenAchievePopup(a);
         });
         // The label here is 800, unlike the 600 and 900 used by most purchase entries.
-        var aLoginC4 = am.MakeNewAchievement("Top14", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 14, "Default");
-        achievements.Add(aLoginC4);
-        connect1("Top14", aLoginC4);
+        var aTop14 = am.MakeNewAchievement("Top14", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 14, "Default");
+        achievements.Add(aTop14);
+        connect1("Top14", aTop14);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLoginC4.TryAchieving();
+            aTop14.TryAchieving();
 
         });
-        aLoginC4.RegisterRatioFunc(() => 0 * 1f);
-        aLoginC4.RegisterRatioTextFunc(() => $"800");
+        aTop14.RegisterRatioFunc(() => 0 * 1f);
+        aTop14.RegisterRatioTextFunc(() => $"800");
 
 
-        aLoginC4.AddListenerOnAchieved(a =>
+        aTop14.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(16);
@@ -348,19 +347,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         });
 
 
-        var aLoginC5 = am.MakeNewAchievement("Top15", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 15, "Default");
-        achievements.Add(aLoginC5);
-        connect1("Top15", aLoginC5);
+        var aTop15 = am.MakeNewAchievement("Top15", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 15, "Default");
+        achievements.Add(aTop15);
+        connect1("Top15", aTop15);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLoginC5.TryAchieving();
+            aTop15.TryAchieving();
 
         });
-        aLoginC5.RegisterRatioFunc(() => 0 * 1f);
-        aLoginC5.RegisterRatioTextFunc(() => $"600");
+        aTop15.RegisterRatioFunc(() => 0 * 1f);
+        aTop15.RegisterRatioTextFunc(() => $"600");
 
 
-        aLoginC5.AddListenerOnAchieved(a =>
+        aTop15.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(17);
@@ -369,19 +368,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         });
 
 
-        var aLoginC6 = am.MakeNewAchievement("Top16", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 16, "Default");
-        achievements.Add(aLoginC6);
-        connect1("Top16", aLoginC6);
+        var aTop16 = am.MakeNewAchievement("Top16", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 16, "Default");
+        achievements.Add(aTop16);
+        connect1("Top16", aTop16);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLoginC6.TryAchieving();
+            aTop16.TryAchieving();
 
         });
-        aLoginC6.RegisterRatioFunc(() => 0 * 1f);
-        aLoginC6.RegisterRatioTextFunc(() => $"600");
+        aTop16.RegisterRatioFunc(() => 0 * 1f);
+        aTop16.RegisterRatioTextFunc(() => $"600");
 
 
-        aLoginC6.AddListenerOnAchieved(a =>
+        aTop16.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(18);
@@ -390,19 +389,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         });
 
 
-        var aLoginC7 = am.MakeNewAchievement("Top17", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 17, "Default");
-        achievements.Add(aLoginC7);
-        connect1("Top17", aLoginC7);
+        var aTop17 = am.MakeNewAchievement("Top17", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 17, "Default");
+        achievements.Add(aTop17);
+        connect1("Top17", aTop17);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aLoginC7.TryAchieving();
+            aTop17.TryAchieving();
 
         });
-        aLoginC7.RegisterRatioFunc(() => 0 * 1f);
-        aLoginC7.RegisterRatioTextFunc(() => $"600");
+        aTop17.RegisterRatioFunc(() => 0 * 1f);
+        aTop17.RegisterRatioTextFunc(() => $"600");
 
 
-        aLoginC7.AddListenerOnAchieved(a =>
+        aTop17.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(19);
@@ -410,19 +409,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
             ActivePopup.Instance.OpenAchievePopup(a);
         });
 
-        // Despite the variable name, this is a purchase skin on counter value 18, opening slot 20.
-        var aChamp = am.MakeNewAchievement("Top18", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 18, "Default");
-        achievements.Add(aChamp);
-        connect1("Top18", aChamp);
+        // A purchase skin on counter value 18, opening slot 20.
+        var aTop18 = am.MakeNewAchievement("Top18", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 18, "Default");
+        achievements.Add(aTop18);
+        connect1("Top18", aTop18);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aChamp.TryAchieving();
+            aTop18.TryAchieving();
 
         });
-        aChamp.RegisterRatioFunc(() => 0 * 1f);
-        aChamp.RegisterRatioTextFunc(() => $"600");
+        aTop18.RegisterRatioFunc(() => 0 * 1f);
+        aTop18.RegisterRatioTextFunc(() => $"600");
 
-        aChamp.AddListenerOnAchieved(a =>
+        aTop18.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(20);
@@ -430,18 +429,18 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
             ActivePopup.Instance.OpenAchievePopup(a);
         });
         // The last entry in the offset-by-2 run: counter value 19 opens slot 21.
-        var aChampx20 = am.MakeNewAchievement("Top19", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 19, "Default");
-        achievements.Add(aChampx20);
-        connect1("Top19", aChampx20);
+        var aTop19 = am.MakeNewAchievement("Top19", "购买价格:", () => PlayerPrefs.GetInt("VideoUnClock") == 19, "Default");
+        achievements.Add(aTop19);
+        connect1("Top19", aTop19);
         score.OnUpdateSkinVideo.Subscribe(_ =>
         {
-            aChampx20.TryAchieving();
+            aTop19.TryAchieving();
 
         });
-        aChampx20.RegisterRatioFunc(() => 0 * 1f);
-        aChampx20.RegisterRatioTextFunc(() => $"600");
+        aTop19.RegisterRatioFunc(() => 0 * 1f);
+        aTop19.RegisterRatioTextFunc(() => $"600");
 
-        aChampx20.AddListenerOnAchieved(a =>
+        aTop19.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(21);
@@ -452,22 +451,22 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         // Rank achievement. It uses a threshold (>=), unlike the purchase entries, so it stays
         // satisfiable once the rank reaches 9. It opens slot 0. Counter values 20 and 21 have no
         // purchase achievement, because the names Top20 and Top21 are used by the two rank skins.
-        var aChampx50 = am.MakeNewAchievement("Top20", "达到", () => score.Rank >= 9, "Default");
-        achievements.Add(aChampx50);
-        connect1("Top20", aChampx50);
+        var aRank9 = am.MakeNewAchievement("Top20", "达到", () => score.Rank >= 9, "Default");
+        achievements.Add(aRank9);
+        connect1("Top20", aRank9);
         // Rank achievements are re-checked on rank changes, not on the skin counter stream.
         score.OnUpdateRank.Subscribe(_ =>
         {
-            aChampx50.TryAchieving();
+            aRank9.TryAchieving();
 
         });
         // Progress runs from rank 0 to rank 9. For example, rank 4 gives 5 / 10 = 0.5, and rank 9
         // gives 1.0. Ranks above 9 give values over 1.
-        aChampx50.RegisterRatioFunc(() => (score.Rank + 1) / 10f);
+        aRank9.RegisterRatioFunc(() => (score.Rank + 1) / 10f);
         // Fixed rank label shown in place of a price.
-        aChampx50.RegisterRatioTextFunc(() => $"钻石一");
+        aRank9.RegisterRatioTextFunc(() => $"钻石一");
 
-        aChampx50.AddListenerOnAchieved(a =>
+        aRank9.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(0);
@@ -476,19 +475,19 @@ public class SnowballAchievement : SingletonMonoBehaviour<SnowballAchievement>
         });
 
         // Second rank threshold, at rank 18, opening slot 1.
-        var aRank9 = am.MakeNewAchievement("Top21", "达到", () => score.Rank >= 18, "Default");
-        achievements.Add(aRank9);
-        connect1("Top21", aRank9);
+        var aRank18 = am.MakeNewAchievement("Top21", "达到", () => score.Rank >= 18, "Default");
+        achievements.Add(aRank18);
+        connect1("Top21", aRank18);
         score.OnUpdateRank.Subscribe(_ =>
         {
-            aRank9.TryAchieving();
+            aRank18.TryAchieving();
 
         });
         // The divisor 19 makes rank 18 give 1.0. For example, rank 9 gives 10 / 19 ≈ 0.53.
-        aRank9.RegisterRatioFunc(() => (score.Rank + 1) / 19f);
-        aRank9.RegisterRatioTextFunc(() => $"传奇一");
+        aRank18.RegisterRatioFunc(() => (score.Rank + 1) / 19f);
+        aRank18.RegisterRatioTextFunc(() => $"传奇一");
 
-        aRank9.AddListenerOnAchieved(a =>
+        aRank18.AddListenerOnAchieved(a =>
         {
             var menu = GameObject.Find("UI").transform.Find("SkinUI").GetComponent<SkinUI>();
             menu.OpenNew(1);

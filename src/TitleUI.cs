@@ -159,7 +159,7 @@ public class TitleUI : HyperCasual.SingletonMonoBehaviour<TitleUI>
 			var modelObj = GameObject.Find("IslandInTitle").transform.Find("ModelViewer").GetChild(0).gameObject.transform.GetChild(0).gameObject;
 			var player = Player.transform.GetChild(2).GetChild(0).gameObject;
 
-			skinUI.ClotherCompare(modelObj, player);
+			skinUI.CopyClothes(modelObj, player);
 			GameObject.Find("UI").transform.Find("MatchingUI").gameObject.SetActive(true);
 			MatchingUI.Open = true;
 		}
@@ -172,7 +172,7 @@ public class TitleUI : HyperCasual.SingletonMonoBehaviour<TitleUI>
 			var modelObj = GameObject.Find("IslandInTitle").transform.Find("ModelViewer").GetChild(0).gameObject.transform.GetChild(0).gameObject;
 			var player = Player.transform.GetChild(2).GetChild(0).gameObject;
 
-			skinUI.ClotherCompare(modelObj, player);
+			skinUI.CopyClothes(modelObj, player);
 			GameObject.Find("UI").transform.Find("MatchingUI").gameObject.SetActive(true);
 			MatchingUI.Open = true;
 	}
@@ -185,7 +185,7 @@ public class TitleUI : HyperCasual.SingletonMonoBehaviour<TitleUI>
 			var modelObj = GameObject.Find("IslandInTitle").transform.Find("ModelViewer").GetChild(0).gameObject.transform.GetChild(0).gameObject;
 			var player = Player.transform.GetChild(2).GetChild(0).gameObject;
 
-			skinUI.ClotherCompare(modelObj, player);
+			skinUI.CopyClothes(modelObj, player);
 			GameObject.Find("UI").transform.Find("MatchingUI").gameObject.SetActive(true);
 			MatchingUI.Open = true;
 	}

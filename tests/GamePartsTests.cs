@@ -41,11 +41,11 @@ public class GamePartsTests
         return child;
     }
 
-    static AddRightUseG Prop(int lvl, Vector3 position)
+    static FoodProp Prop(int lvl, Vector3 position)
     {
         var go = new GameObject("Prop" + lvl, typeof(BoxCollider), typeof(MeshRenderer)) { tag = "Prop" };
         go.transform.position = position;
-        var prop = go.AddComponent<AddRightUseG>();
+        var prop = go.AddComponent<FoodProp>();
         prop.lvl = lvl;
         return prop;
     }

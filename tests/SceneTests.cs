@@ -51,7 +51,7 @@ public class SceneTests
         // The player eats a prop and grows to level 3; then a bigger rival runs into it, which ends
         // a Classic round in last place with the exp of the level it reached.
         var prop = EngineLoop.Find("GameRuleController/Field/Props(Clone)").transform.GetChild(0);
-        prop.GetComponent<AddRightUseG>().lvl = 1;
+        prop.GetComponent<FoodProp>().lvl = 1;
         player.position = prop.position;
         EngineLoop.Run(0.5f);
         Assert.True(prop == null);

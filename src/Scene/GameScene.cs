@@ -137,7 +137,7 @@ public static partial class GameScene
                 float size = 0.3f + 0.1f * lvl;
                 var prop = Block("Prop", props, "Prop", new Vector3(x, size / 2, z), Vector3.one * size, snow[lvl]);
                 prop.GetComponent<BoxCollider>().isTrigger = true;
-                prop.AddComponent<AddRightUseG>().lvl = lvl;
+                prop.AddComponent<FoodProp>().lvl = lvl;
             }
         }
         var ice = Prefabs.Mat("Wall");

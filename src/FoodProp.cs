@@ -5,7 +5,7 @@ using UnityEngine;
 /// A prop worth lvl points. The player eats it on touch when its Level is at least lvl, scoring as
 /// AIInputWrapper does for rivals. show tracks whether PlayerStateController has it drawn.
 /// </summary>
-public class AddRightUseG : MonoBehaviour
+public class FoodProp : MonoBehaviour
 {
     public int lvl = 1;
     public bool show = true;
