@@ -118,13 +118,13 @@ Vector3 _forward = Vector3.forward;
             }
             else if(Vector3.Distance(transform.position, Food.transform.position) < (transform.position.y + 1) && Food.GetComponent<FoodProp>())
             {
-                gameObject.GetComponent<BallHolderController>().GameScore += Food.GetComponent<FoodProp>().lvl;
+                character.GameScore += Food.GetComponent<FoodProp>().lvl;
                 // ExpLevel is indexed by Level-1, so Level must be at least 1. Leftover score
                 // carries over and at most one level is gained per pickup: score 12 against a
                 // threshold of 10 leaves 2 and adds one level. Leveling stops at 15.
-                if (gameObject.GetComponent<BallHolderController>().GameScore >= BallHolderController.ExpLevel[gameObject.GetComponent<BallHolderController>().Level-1]&&gameObject.GetComponent<BallHolderController>().Level<15) {
-                    gameObject.GetComponent<BallHolderController>().GameScore = gameObject.GetComponent<BallHolderController>().GameScore - BallHolderController.ExpLevel[gameObject.GetComponent<BallHolderController>().Level-1];
-                    gameObject.GetComponent<BallHolderController>().Level++;
+                if (character.GameScore >= BallHolderController.ExpLevel[character.Level-1]&&character.Level<15) {
+                    character.GameScore = character.GameScore - BallHolderController.ExpLevel[character.Level-1];
+                    character.Level++;
                     gameObject.transform.DOScale(gameObject.transform.localScale.x + 0.3f, 0.3f).SetEase(Ease.OutBack).OnComplete(()=>{gameObject.transform.position += new Vector3(0,0.01f,0);});
                 }
                 // Every pickup eaten sets the material at index 8, so that list needs at least
@@ -167,7 +167,7 @@ Vector3 _forward = Vector3.forward;
                         {
                             _cs[i].gameObject.GetComponent<Collider>().isTrigger = false;
                         }
-                        if(_cs[i].gameObject.GetComponent<FoodProp>().lvl <= gameObject.GetComponent<BallHolderController>().Level && Food==null)
+                        if(_cs[i].gameObject.GetComponent<FoodProp>().lvl <= character.Level && Food==null)
                         {
                          Food = _cs[i].gameObject;
                          return;
@@ -194,7 +194,7 @@ Vector3 _forward = Vector3.forward;
                 {
                     if(_cs[i].tag.Equals("Qiang"))
                     {
-                        Wall = (_cs[i].gameObject);
+                        Wall = _cs[i].gameObject;
                         return; 
                     }
                 }
@@ -222,11 +222,11 @@ Vector3 _forward = Vector3.forward;
                 {
                     if(_cs[i].tag.Equals("Player"))
                     {
-                       if(_cs[i].gameObject.GetComponent<BallHolderController>().Level < gameObject.GetComponent<BallHolderController>().Level && !_cs[i].gameObject.GetComponent<BallHolderController>().save)
+                       if(_cs[i].gameObject.GetComponent<BallHolderController>().Level < character.Level && !_cs[i].gameObject.GetComponent<BallHolderController>().save)
                        {
                             Food = _cs[i].gameObject;
                        }
-                       else if(_cs[i].gameObject.GetComponent<BallHolderController>().Level > gameObject.GetComponent<BallHolderController>().Level)
+                       else if(_cs[i].gameObject.GetComponent<BallHolderController>().Level > character.Level)
                        {
                            Enemy = _cs[i].gameObject;
                            return; 

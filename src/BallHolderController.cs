@@ -182,7 +182,7 @@ public class BallHolderController : MonoBehaviour
         direction *= 750.0f;
         
         Vector3 shotDir = (1f + size) * direction;
-        player.GetComponent<BallHolderController>().OnHitBySnowBall(shotDir, transform.localScale.x, gameObject.GetComponent<BallHolderController>());
+        player.GetComponent<BallHolderController>().OnHitBySnowBall(shotDir, transform.localScale.x, this);
     }
 
     void Eat()
@@ -202,13 +202,13 @@ public class BallHolderController : MonoBehaviour
                 // Gain is twice the victim's level. For example, a level 2 player at score 9 that
                 // eats a level 1 rival reaches 11, which passes the threshold of 10, so it goes to
                 // level 3 with score 1.
-                this.GetComponent<BallHolderController>().GameScore = this.gameObject.GetComponent<BallHolderController>().GameScore + collision.gameObject.GetComponent<BallHolderController>().Level * 2;
+                GameScore = GameScore + collision.gameObject.GetComponent<BallHolderController>().Level * 2;
 
                 // At most one level-up per collision; any extra score carries over.
-                if (this.GetComponent<BallHolderController>().GameScore >= ExpLevel[this.GetComponent<BallHolderController>().Level - 1] && this.GetComponent<BallHolderController>().Level < 15)
+                if (GameScore >= ExpLevel[Level - 1] && Level < 15)
                 {
-                    this.GetComponent<BallHolderController>().GameScore = this.GetComponent<BallHolderController>().GameScore - ExpLevel[this.GetComponent<BallHolderController>().Level - 1];
-                    this.GetComponent<BallHolderController>().Level += 1;
+                    GameScore = GameScore - ExpLevel[Level - 1];
+                    Level += 1;
                     this.transform.DOScale(this.transform.localScale.x+0.3f, 0.3f).SetEase(Ease.OutBack).OnComplete(() =>
                     {
                         // Lifts the body slightly after growing so the larger collider does not

@@ -165,7 +165,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
             instance.transform.rotation = Quaternion.Euler(0, 145, 0);
             instance.transform.localScale = Vector3.one * 40;
 
-            (instance.GetComponent<MeshRenderer>()).shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+            instance.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
             MeshRenderer[] meshrenders = instance.GetComponentsInChildren<MeshRenderer>();
             foreach (MeshRenderer meshrender in meshrenders)
             {
@@ -175,7 +175,7 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
 
             // The colour index advances only for skins that get an icon.
             instance.SetColor(SkinManager.Instance.GetColorByIndex(colorIndex++));
-            AchievementWrapper achievementWrapper = (AchievementWrapper)skin.Achievement;
+            AchievementWrapper achievementWrapper = skin.Achievement;
             skinDataList.Add(new SkinUIData
             {
                 achievement = achievementWrapper != null ? achievementWrapper.NewAchievement : null,

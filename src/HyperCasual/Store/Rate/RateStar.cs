@@ -81,7 +81,7 @@ namespace HyperCasual.Store.Rate
                     var r = t / 0.5f;
                     // Scale starts at 1.1 and eases back to 1 over half a second on a quadratic
                     // curve; at the midpoint it is 1.025.
-                    transform.localScale = Vector3.one * (1 + 0.100000024f * (1 - r) * (1 - r));
+                    transform.localScale = Vector3.one * (1 + 0.1f * (1 - r) * (1 - r));
                 },
                 () => {
                     // Resets the scale exactly in case the last frame stopped short of r = 1.
