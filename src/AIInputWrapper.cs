@@ -152,24 +152,24 @@ Vector3 _forward = Vector3.forward;
     /// </summary>
     void OnGetFood()
     {
-        int rg = 1;
+        int radius = 1;
         Food = null;
-        while (rg<4)
+        while (radius<4)
         {
-            Collider[] _cs = Physics.OverlapSphere(transform.position, rg);
-            if (_cs.Length > 0)
+            Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
+            if (colliders.Length > 0)
             {
-                for (int i = 0; i < _cs.Length; i++)
+                for (int i = 0; i < colliders.Length; i++)
                 {
-                    if(_cs[i].tag.Equals("Prop"))
+                    if(colliders[i].tag.Equals("Prop"))
                     {
-                        if(_cs[i].gameObject.GetComponent<Collider>().isTrigger)
+                        if(colliders[i].gameObject.GetComponent<Collider>().isTrigger)
                         {
-                            _cs[i].gameObject.GetComponent<Collider>().isTrigger = false;
+                            colliders[i].gameObject.GetComponent<Collider>().isTrigger = false;
                         }
-                        if(_cs[i].gameObject.GetComponent<FoodProp>().lvl <= character.Level && Food==null)
+                        if(colliders[i].gameObject.GetComponent<FoodProp>().lvl <= character.Level && Food==null)
                         {
-                         Food = _cs[i].gameObject;
+                         Food = colliders[i].gameObject;
                          return;
                         }
                     }
@@ -177,31 +177,31 @@ Vector3 _forward = Vector3.forward;
             }
             if (Food==null)
             {
-                rg++;
+                radius++;
             }
         }
     }
     void OnGetWall()
     {
-        int rg = 1;
+        int radius = 1;
         Wall = null;
-        while (rg<5)
+        while (radius<5)
         {
-            Collider[] _cs = Physics.OverlapSphere(transform.position, rg);
-            if (_cs.Length > 0)
+            Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
+            if (colliders.Length > 0)
             {
-                for (int i = 0; i < _cs.Length; i++)
+                for (int i = 0; i < colliders.Length; i++)
                 {
-                    if(_cs[i].tag.Equals("Qiang"))
+                    if(colliders[i].tag.Equals("Qiang"))
                     {
-                        Wall = _cs[i].gameObject;
+                        Wall = colliders[i].gameObject;
                         return; 
                     }
                 }
             }
             if (Wall==null)
             {
-                rg++;
+                radius++;
             }
         }
     }
@@ -211,24 +211,24 @@ Vector3 _forward = Vector3.forward;
     /// </summary>
     void OnGetEnemy()
     {
-        int rg = 1;
+        int radius = 1;
         Enemy = null;
-        while (rg<5)
+        while (radius<5)
         {
-            Collider[] _cs = Physics.OverlapSphere(transform.position, rg);
-            if (_cs.Length > 0)
+            Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
+            if (colliders.Length > 0)
             {
-                for (int i = 0; i < _cs.Length; i++)
+                for (int i = 0; i < colliders.Length; i++)
                 {
-                    if(_cs[i].tag.Equals("Player"))
+                    if(colliders[i].tag.Equals("Player"))
                     {
-                       if(_cs[i].gameObject.GetComponent<BallHolderController>().Level < character.Level && !_cs[i].gameObject.GetComponent<BallHolderController>().save)
+                       if(colliders[i].gameObject.GetComponent<BallHolderController>().Level < character.Level && !colliders[i].gameObject.GetComponent<BallHolderController>().save)
                        {
-                            Food = _cs[i].gameObject;
+                            Food = colliders[i].gameObject;
                        }
-                       else if(_cs[i].gameObject.GetComponent<BallHolderController>().Level > character.Level)
+                       else if(colliders[i].gameObject.GetComponent<BallHolderController>().Level > character.Level)
                        {
-                           Enemy = _cs[i].gameObject;
+                           Enemy = colliders[i].gameObject;
                            return; 
                        } 
                     }
@@ -236,7 +236,7 @@ Vector3 _forward = Vector3.forward;
             }
             if (Enemy==null)
             {
-                rg++;
+                radius++;
             }
         }
     }

@@ -181,7 +181,7 @@ namespace HyperCasual.Store.Purchase {
             // buttons never stay disabled.
             DisableAllButtons();
 
-            // If the platfrom is not iOS or macOS, we don't try to restore purchases.
+            // If the platform is not iOS or macOS, we don't try to restore purchases.
             if (!IsPlatformToRestore()) {
                 EnableAllButtons();
                 onFailure(Error.NotSupported);
